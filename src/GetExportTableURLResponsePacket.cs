@@ -1,0 +1,32 @@
+using LitJson;
+using UnityEngine.UI;
+using strange.extensions.dispatcher.api;
+
+public class GetExportTableURLResponsePacket : BaseServerPacket
+{
+    private const int Cmd = 22;
+
+    public string Msg = "";
+
+    // 获取编号
+    public override int GetOpcode()
+    {
+        return Cmd;
+    }
+    public static int GetStaticID()
+    {
+        return Cmd;
+    }
+
+    public override void DispatchEvent()
+    {
+        UnityEngine.Debug.LogError("Server Recive ===> " + Msg);
+        Aries_Tools._instance.dispatcher.Dispatch(IocMediator_Event.OnGetExportTableURLResponse, Msg);
+    }
+
+    // 创建包裹
+    public static BaseServerPacket CreateMe(JsonData json)
+    {
+        return JsonMapper.ToObject<GetExportTableURLResponsePacket>(json.ToString());
+    }
+}

@@ -1,0 +1,6 @@
+public class GetPKListRequestPacket : BaseRequestPacket
+{
+    public const int Cmd = 23;
+
+    public string Msg = "";
+}

@@ -1,0 +1,6 @@
+public class GetPKRuleRequestPacket : BaseRequestPacket
+{
+    public const int Cmd = 12;
+
+    public string Msg = "";
+}

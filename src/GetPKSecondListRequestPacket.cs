@@ -1,0 +1,6 @@
+public class GetPKSecondListRequestPacket : BaseRequestPacket
+{
+    public const int Cmd = 24;
+
+    public string Msg = "";
+}

@@ -1,0 +1,6 @@
+public class GetPKThirdListRequestPacket : BaseRequestPacket
+{
+    public const int Cmd = 11;
+
+    public string Msg = "";
+}

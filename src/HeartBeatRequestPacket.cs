@@ -1,0 +1,6 @@
+public class HeartBeatRequestPacket : BaseRequestPacket
+{
+    public const int Cmd = 100;
+
+    public string Msg = "";
+}

@@ -1,0 +1,187 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using LitJson;
+using strange.extensions.context.api;
+using strange.extensions.dispatcher.eventdispatcher.api;
+using strange.extensions.mediation.impl;
+/// <summary>
+/// 登入场景逻辑类 
+/// </summary>
+public class LoginPanel_Mediator : Mediator
+{
+    [Inject(ContextKeys.CONTEXT_DISPATCHER)]
+    public IEventDispatcher dispatcher { get; set; }
+    [Inject]
+    public LoginPanel_View loginPanel_View { get; set; }
+
+    //响应登入 1：成功 0：失败
+    private int loginStates;
+
+    public override void OnRegister()
+    {
+        dispatcher.AddListener(IOCMediator_EventEnum.OnUpdateGame, OnUpdataGame);
+        dispatcher.AddListener(IOCMediator_EventEnum.OnStartWebSocket, OnStartWebSocket);
+        dispatcher.AddListener(IOCMediator_EventEnum.OnHeartBeatResponse, OnHeartBeatResponse);
+        dispatcher.AddListener(IOCMediator_EventEnum.OnBindUserInfo, OnBindUserInfo);
+        dispatcher.AddListener(IOCMediator_EventEnum.OnBindUserReturnSuccessInfo, OnBindUserReturnSuccessInfo);
+        dispatcher.AddListener(IOCMediator_EventEnum.OnGetRankInfoRequest, OnGetRankInfoRequest);
+        dispatcher.AddListener(IOCMediator_EventEnum.OnGetRankIsRefreshRequest, OnGetRankIsRefreshRequest);
+    }
+    public override void OnRemove()
+    {
+        dispatcher.RemoveListener(IOCMediator_EventEnum.OnUpdateGame, OnUpdataGame);
+        dispatcher.RemoveListener(IOCMediator_EventEnum.OnStartWebSocket, OnStartWebSocket);
+        dispatcher.RemoveListener(IOCMediator_EventEnum.OnHeartBeatResponse, OnHeartBeatResponse);
+        dispatcher.RemoveListener(IOCMediator_EventEnum.OnBindUserInfo, OnBindUserInfo);
+        dispatcher.RemoveListener(IOCMediator_EventEnum.OnBindUserReturnSuccessInfo, OnBindUserReturnSuccessInfo);
+        dispatcher.RemoveListener(IOCMediator_EventEnum.OnGetRankInfoRequest, OnGetRankInfoRequest);
+        dispatcher.RemoveListener(IOCMediator_EventEnum.OnGetRankIsRefreshRequest,OnGetRankIsRefreshRequest);
+    }
+
+    /// <summary>
+    /// 更新游戏
+    /// </summary>
+    public void OnUpdataGame()
+    {
+        StartCoroutine(StartUpdateGame());
+    }
+    /// <summary>
+    /// 检查版本更新
+    /// </summary>
+    /// <returns></returns>
+    private IEnumerator StartUpdateGame()
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("version", Application.version);
+        WWW www = new WWW(updateUrl, form);
+        yield return www;
+        if (www.isDone && www.error == null)
+        {
+            JsonData jsondata = JsonMapper.ToObject(System.Text.Encoding.UTF8.GetString(www.bytes, 3, www.bytes.Length - 3));
+            string states = jsondata["Cmd"] + "";
+            if (states == "0")
+            {
+                Debug.LogWarning("版本不一致，需要更新");
+                JsonData jsonMessage = JsonMapper.ToObject(jsondata["Msg"] + "");
+                loginPanel_View.newApkUrl = jsonMessage["load_url"] + "";
+                //显示界面
+                loginPanel_View.UpdateView();
+            }
+            else if (states == "1")
+            {
+                Debug.LogWarning("不需要更新");
+                dispatcher.Dispatch(IOCMediator_EventEnum.OnStartWebSocket);
+            }
+            else if (states == "2")
+            {
+                Debug.LogWarning("格式错误");
+            }
+        }
+        www.Dispose();
+    }
+
+    /// <summary>
+    /// 开启webSocket服务
+    /// </summary>
+    public void OnStartWebSocket()
+    {
+        StartCoroutine(BaseController.GetInstance().SetWebSocketConnecction(ip, port));
+        HeartBeatTools._instance.isStart = true;
+    }
+    /// <summary>
+    /// 服务器响应心跳
+    /// </summary>
+    public void OnHeartBeatResponse()
+    {
+        HeartBeatTools._instance.totalTime = 30;
+    }
+    /// <summary>
+    /// 绑定云平台
+    /// </summary>
+    /// <param name="evt"></param>
+    public void OnBindUserInfo(IEvent evt)
+    {
+        string url = (string)evt.data;
+        StartCoroutine(GetQRCode(url));
+    }
+
+    /// <summary>
+    /// 获取二维码
+    /// </summary>
+    /// <param name="url"></param>
+    /// <returns></returns>
+    private IEnumerator GetQRCode(string url)
+    {
+        WWW www = new WWW(url);
+        yield return www;
+        if (www.isDone && www.error == null)
+        {
+            Texture2D tt = www.texture;
+            Sprite temp = Sprite.Create(tt, new Rect(0, 0, tt.width, tt.height), new Vector2(0.5f, 0.5f));
+            loginPanel_View.ShowQRCode(temp);
+        }
+    }
+
+    /// <summary>
+    /// 绑定用户信息解析
+    /// </summary>
+    /// <param name="evt"></param>
+    public void OnBindUserReturnSuccessInfo(IEvent evt)
+    {
+        string message = (string)evt.data;
+        UserMessage[] um = JsonMapper.ToObject<UserMessage[]>((string)evt.data);
+        for (int i = 0; i < um.Length; i++)
+        {
+            loginStates = um[i].state;
+            string[] shopmessage = um[i].shop_name.Split(',');
+            SC_Global.userShopName = shopmessage[0];
+            SC_Global.userShopID = shopmessage[1];
+            SC_Global.currentBiSai = shopmessage[2];
+        }
+        if (loginStates == 1)
+        {
+            Debug.Log("绑定成功");
+            loginPanel_View.ShowHomeBg();
+            OnGetRankInfoRequest();
+        }
+        else if (loginStates == 0)
+        {
+            Debug.Log("绑定失败");
+            loginPanel_View.ShowBindFailBg();
+        }
+    }
+
+    public void OnGetRankIsRefreshRequest()
+    {
+        GetFirstPlayerRefreshStatePacket p = new GetFirstPlayerRefreshStatePacket();
+        p.Msg = "";
+        BaseController.GetInstance().SendMsg(p);
+    }
+
+    /// <summary>
+    /// 获取排行榜信息
+    /// </summary>
+    public void OnGetRankInfoRequest()
+    {
+        GetShopRankRequestPacket e = new GetShopRankRequestPacket();
+        e.Msg = SC_Global.userShopID;
+        BaseController.GetInstance().SendMsg(e);
+        GetNationalRankRequestPacket nationalpacket = new GetNationalRankRequestPacket();
+        nationalpacket.Msg = "";
+        BaseController.GetInstance().SendMsg(nationalpacket);
+    }
+    //——测试网络
+    private string ip = "203.0.113.5";
+    private int port = 2501;
+    private string updateUrl = @"http://203.0.113.5/app/index.php/Bisai/Jiekou/get_version1";
+
+    /// <summary>
+    /// 用户信息
+    /// </summary>
+    private class UserMessage
+    {
+        public string shop_name = "";
+        public int state;
+    }
+}

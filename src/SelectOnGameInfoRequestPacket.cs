@@ -1,0 +1,6 @@
+public class SelectOnGameInfoRequestPacket : BaseRequestPacket
+{
+    public const int Cmd = 20;
+
+    public string Msg = "";
+}
