@@ -21,7 +21,7 @@ public class BindUserResponsePacket : BaseServerPacket
 
     public override void DispatchEvent()
     {
-        Aries_Tools._instance.dispatcher.Dispatch(IOCMediator_EventEnum.OnBindUserInfo, Msg);
+        Aries_Tools._instance.dispatcher.Dispatch(IocMediator_Event.OnBindUserInfo, Msg);
     }
 
     // 创建数据包

@@ -23,7 +23,7 @@ public class BindUserReturnSuccessInfoResponsePacket : BaseServerPacket
     public override void DispatchEvent()
     {
         //绑定成功
-        Aries_Tools._instance.dispatcher.Dispatch(IOCMediator_EventEnum.OnBindUserReturnSuccessInfo, Msg);
+        Aries_Tools._instance.dispatcher.Dispatch(IocMediator_Event.OnBindUserReturnSuccessInfo, Msg);
 
     }
 

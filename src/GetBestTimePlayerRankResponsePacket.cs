@@ -21,7 +21,7 @@ public class GetBestTimePlayerRankResponsePacket : BaseServerPacket
     {
         UnityEngine.Debug.LogError("Server Recive ===> " + Msg);
 
-		Aries_Tools._instance.dispatcher.Dispatch(IOCMediator_EventEnum.OnGetPlayerTotalRankResponse, Msg);
+		Aries_Tools._instance.dispatcher.Dispatch(IocMediator_Event.OnGetPlayerTotalRankResponse, Msg);
     }
 
     // 创建包裹

@@ -23,7 +23,7 @@ public class GetFirstPlayerRefreshStateResponsePacket : BaseServerPacket
     public override void DispatchEvent()
     {
         UnityEngine.Debug.LogError("Server Recive ===> " + Msg);
-        Aries_Tools._instance.dispatcher.Dispatch(IOCMediator_EventEnum.OnGetPlayerIsRefreshRankResponse, Msg);
+        Aries_Tools._instance.dispatcher.Dispatch(IocMediator_Event.OnGetPlayerIsRefreshRankResponse, Msg);
     }
 
     // 创建包裹

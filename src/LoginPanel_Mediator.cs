@@ -20,23 +20,23 @@ public class LoginPanel_Mediator : Mediator
 
     public override void OnRegister()
     {
-        dispatcher.AddListener(IOCMediator_EventEnum.OnUpdateGame, OnUpdataGame);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnStartWebSocket, OnStartWebSocket);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnHeartBeatResponse, OnHeartBeatResponse);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnBindUserInfo, OnBindUserInfo);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnBindUserReturnSuccessInfo, OnBindUserReturnSuccessInfo);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnGetRankInfoRequest, OnGetRankInfoRequest);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnGetRankIsRefreshRequest, OnGetRankIsRefreshRequest);
+        dispatcher.AddListener(IocMediator_Event.OnUpdateGame, OnUpdataGame);
+        dispatcher.AddListener(IocMediator_Event.OnStartWebSocket, OnStartWebSocket);
+        dispatcher.AddListener(IocMediator_Event.OnHeartBeatResponse, OnHeartBeatResponse);
+        dispatcher.AddListener(IocMediator_Event.OnBindUserInfo, OnBindUserInfo);
+        dispatcher.AddListener(IocMediator_Event.OnBindUserReturnSuccessInfo, OnBindUserReturnSuccessInfo);
+        dispatcher.AddListener(IocMediator_Event.OnGetRankInfoRequest, OnGetRankInfoRequest);
+        dispatcher.AddListener(IocMediator_Event.OnGetRankIsRefreshRequest, OnGetRankIsRefreshRequest);
     }
     public override void OnRemove()
     {
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnUpdateGame, OnUpdataGame);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnStartWebSocket, OnStartWebSocket);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnHeartBeatResponse, OnHeartBeatResponse);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnBindUserInfo, OnBindUserInfo);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnBindUserReturnSuccessInfo, OnBindUserReturnSuccessInfo);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnGetRankInfoRequest, OnGetRankInfoRequest);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnGetRankIsRefreshRequest,OnGetRankIsRefreshRequest);
+        dispatcher.RemoveListener(IocMediator_Event.OnUpdateGame, OnUpdataGame);
+        dispatcher.RemoveListener(IocMediator_Event.OnStartWebSocket, OnStartWebSocket);
+        dispatcher.RemoveListener(IocMediator_Event.OnHeartBeatResponse, OnHeartBeatResponse);
+        dispatcher.RemoveListener(IocMediator_Event.OnBindUserInfo, OnBindUserInfo);
+        dispatcher.RemoveListener(IocMediator_Event.OnBindUserReturnSuccessInfo, OnBindUserReturnSuccessInfo);
+        dispatcher.RemoveListener(IocMediator_Event.OnGetRankInfoRequest, OnGetRankInfoRequest);
+        dispatcher.RemoveListener(IocMediator_Event.OnGetRankIsRefreshRequest,OnGetRankIsRefreshRequest);
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ public class LoginPanel_Mediator : Mediator
             else if (states == "1")
             {
                 Debug.LogWarning("不需要更新");
-                dispatcher.Dispatch(IOCMediator_EventEnum.OnStartWebSocket);
+                dispatcher.Dispatch(IocMediator_Event.OnStartWebSocket);
             }
             else if (states == "2")
             {

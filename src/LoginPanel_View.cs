@@ -14,7 +14,7 @@ public class LoginPanel_View : View
     public IEventDispatcher dispatcher { get; set; }
     public void OnTest()
     {
-        dispatcher.Dispatch(IOCMediator_EventEnum.OnUpdateGame);
+        dispatcher.Dispatch(IocMediator_Event.OnUpdateGame);
     }
     /// <summary>
     /// 更新信息确认view
@@ -61,7 +61,7 @@ public class LoginPanel_View : View
     /// </summary>
     public void ShowHomeBg()
     {
-        dispatcher.Dispatch(IOCMediator_EventEnum.OnChangeSceneToMainPanel);
+        dispatcher.Dispatch(IocMediator_Event.OnChangeSceneToMainPanel);
     }
 
     /// <summary>

@@ -34,45 +34,45 @@ public class MainPanel_Mediator : Mediator {
 
     public override void OnRegister() {
 
-        dispatcher.AddListener(IOCMediator_EventEnum.OnChangeSceneToMainPanel, OnChangeSceneToMainPanel);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnScanningTrack, OnScanningTrack);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnSearchDevice, OnSearchDevice);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnConnectDevice, OnConnectDevice);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnUpdateTrack, OnUpdateTrack);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnYesUpdateTrack, OnYesUpdateTrack);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnUpdating, OnUpdating);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnUpdateSuccess, OnUpdateSuccess);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnUserUseTrackResponse, OnUserUseTrackResponse);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnUserExitTrackResponse, OnUserExitTrackResponse);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnShopOverHandIDResponse, OnShopOverHandIDResponse);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnReadTimeCallBack, OnReadTimeCallBack);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnGetShopRankResponse, OnGetShopRankResponse);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnGetNationalRankResponse, OnGetNationalRankResponse);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnGetPlayerTotalRankResponse, OnGetPlayerTotalRankResponse);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnGetPlayerIsRefreshRankResponse, OnGetPlayerIsRefreshRankResponse);
-        dispatcher.AddListener(IOCMediator_EventEnum.OnGetHeadRefreshRank, OnGetHeadRefreshRank);
+        dispatcher.AddListener(IocMediator_Event.OnChangeSceneToMainPanel, OnChangeSceneToMainPanel);
+        dispatcher.AddListener(IocMediator_Event.OnScanningTrack, OnScanningTrack);
+        dispatcher.AddListener(IocMediator_Event.OnSearchDevice, OnSearchDevice);
+        dispatcher.AddListener(IocMediator_Event.OnConnectDevice, OnConnectDevice);
+        dispatcher.AddListener(IocMediator_Event.OnUpdateTrack, OnUpdateTrack);
+        dispatcher.AddListener(IocMediator_Event.OnYesUpdateTrack, OnYesUpdateTrack);
+        dispatcher.AddListener(IocMediator_Event.OnUpdating, OnUpdating);
+        dispatcher.AddListener(IocMediator_Event.OnUpdateSuccess, OnUpdateSuccess);
+        dispatcher.AddListener(IocMediator_Event.OnUserUseTrackResponse, OnUserUseTrackResponse);
+        dispatcher.AddListener(IocMediator_Event.OnUserExitTrackResponse, OnUserExitTrackResponse);
+        dispatcher.AddListener(IocMediator_Event.OnShopOverHandIDResponse, OnShopOverHandIDResponse);
+        dispatcher.AddListener(IocMediator_Event.OnReadTimeCallBack, OnReadTimeCallBack);
+        dispatcher.AddListener(IocMediator_Event.OnGetShopRankResponse, OnGetShopRankResponse);
+        dispatcher.AddListener(IocMediator_Event.OnGetNationalRankResponse, OnGetNationalRankResponse);
+        dispatcher.AddListener(IocMediator_Event.OnGetPlayerTotalRankResponse, OnGetPlayerTotalRankResponse);
+        dispatcher.AddListener(IocMediator_Event.OnGetPlayerIsRefreshRankResponse, OnGetPlayerIsRefreshRankResponse);
+        dispatcher.AddListener(IocMediator_Event.OnGetHeadRefreshRank, OnGetHeadRefreshRank);
 
     }
 
     public override void OnRemove() {
 
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnChangeSceneToMainPanel, OnChangeSceneToMainPanel);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnScanningTrack, OnScanningTrack);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnSearchDevice, OnSearchDevice);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnConnectDevice, OnConnectDevice);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnUpdateTrack, OnUpdateTrack);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnYesUpdateTrack, OnYesUpdateTrack);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnUpdating, OnUpdating);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnUpdateSuccess, OnUpdateSuccess);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnUserUseTrackResponse, OnUserUseTrackResponse);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnUserExitTrackResponse, OnUserExitTrackResponse);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnShopOverHandIDResponse, OnShopOverHandIDResponse);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnReadTimeCallBack, OnReadTimeCallBack);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnGetShopRankResponse, OnGetShopRankResponse);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnGetNationalRankResponse, OnGetNationalRankResponse);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnGetPlayerTotalRankResponse, OnGetPlayerTotalRankResponse);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnGetPlayerIsRefreshRankResponse, OnGetPlayerIsRefreshRankResponse);
-        dispatcher.RemoveListener(IOCMediator_EventEnum.OnGetHeadRefreshRank, OnGetHeadRefreshRank);
+        dispatcher.RemoveListener(IocMediator_Event.OnChangeSceneToMainPanel, OnChangeSceneToMainPanel);
+        dispatcher.RemoveListener(IocMediator_Event.OnScanningTrack, OnScanningTrack);
+        dispatcher.RemoveListener(IocMediator_Event.OnSearchDevice, OnSearchDevice);
+        dispatcher.RemoveListener(IocMediator_Event.OnConnectDevice, OnConnectDevice);
+        dispatcher.RemoveListener(IocMediator_Event.OnUpdateTrack, OnUpdateTrack);
+        dispatcher.RemoveListener(IocMediator_Event.OnYesUpdateTrack, OnYesUpdateTrack);
+        dispatcher.RemoveListener(IocMediator_Event.OnUpdating, OnUpdating);
+        dispatcher.RemoveListener(IocMediator_Event.OnUpdateSuccess, OnUpdateSuccess);
+        dispatcher.RemoveListener(IocMediator_Event.OnUserUseTrackResponse, OnUserUseTrackResponse);
+        dispatcher.RemoveListener(IocMediator_Event.OnUserExitTrackResponse, OnUserExitTrackResponse);
+        dispatcher.RemoveListener(IocMediator_Event.OnShopOverHandIDResponse, OnShopOverHandIDResponse);
+        dispatcher.RemoveListener(IocMediator_Event.OnReadTimeCallBack, OnReadTimeCallBack);
+        dispatcher.RemoveListener(IocMediator_Event.OnGetShopRankResponse, OnGetShopRankResponse);
+        dispatcher.RemoveListener(IocMediator_Event.OnGetNationalRankResponse, OnGetNationalRankResponse);
+        dispatcher.RemoveListener(IocMediator_Event.OnGetPlayerTotalRankResponse, OnGetPlayerTotalRankResponse);
+        dispatcher.RemoveListener(IocMediator_Event.OnGetPlayerIsRefreshRankResponse, OnGetPlayerIsRefreshRankResponse);
+        dispatcher.RemoveListener(IocMediator_Event.OnGetHeadRefreshRank, OnGetHeadRefreshRank);
 
     }
 
@@ -591,8 +591,8 @@ public class MainPanel_Mediator : Mediator {
             }
         }
 
-        dispatcher.Dispatch(IOCMediator_EventEnum.OnGetRankIsRefreshRequest);
-        dispatcher.Dispatch(IOCMediator_EventEnum.OnGetRankInfoRequest);
+        dispatcher.Dispatch(IocMediator_Event.OnGetRankIsRefreshRequest);
+        dispatcher.Dispatch(IocMediator_Event.OnGetRankInfoRequest);
 
     }
 

@@ -105,7 +105,7 @@ public class MainPanel_View : View
     {
         audioManager.Play("ButtonClick");
         trackList.SetActive(true);
-        dispatcher.Dispatch(IOCMediator_EventEnum.OnScanningTrack);
+        dispatcher.Dispatch(IocMediator_Event.OnScanningTrack);
     }
 
     /// <summary>
@@ -137,7 +137,7 @@ public class MainPanel_View : View
     public void OnShowHome(string bluetoothName)
     {
         audioManager.Play("ButtonClick");
-        dispatcher.Dispatch(IOCMediator_EventEnum.OnConnectDevice,bluetoothName);
+        dispatcher.Dispatch(IocMediator_Event.OnConnectDevice,bluetoothName);
         OnDestroyCell();
         trackList.SetActive(false);
     }
@@ -197,7 +197,7 @@ public class MainPanel_View : View
         updateTrackPanel.transform.GetChild(6).gameObject.SetActive(true);
         updateTrackSlider.gameObject.SetActive(true);
 
-        dispatcher.Dispatch(IOCMediator_EventEnum.OnYesUpdateTrack );
+        dispatcher.Dispatch(IocMediator_Event.OnYesUpdateTrack );
     }
     /// <summary>
     /// 正在更新赛道
@@ -259,7 +259,7 @@ public class MainPanel_View : View
             if (SC_Global.users.ContainsKey(handleID))
             {
                 SC_Global.users[handleID].playerHeadIconSprite = tempSprite;
-                dispatcher.Dispatch(IOCMediator_EventEnum.OnGetHeadRefreshRank);
+                dispatcher.Dispatch(IocMediator_Event.OnGetHeadRefreshRank);
             }
         }
     }

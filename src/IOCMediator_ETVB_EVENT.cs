@@ -1,0 +1,34 @@
+/*
+ * Events of the fort game: views and commands dispatch them, Home_Mediator and Shop_Mediator listen.
+ */
+public enum IOCMediator_ETVB_EVENT
+{
+    CreateEnemy,
+    OnAddStarReward,
+    OnAutoComposite,
+    OnAutoCompositeReward,
+    OnCostStarBuy,
+    OnDayDoubleReward,
+    OnFreeFort,
+    OnFreeFortReward,
+    OnGift1AwardHandle,
+    OnGift2AwardHandle,
+    OnGift3AwardHandle,
+    OnGiftReward,
+    OnLowSegmengReward,
+    OnNewFortUIStarReward,
+    OnOfflineDoubleReward,
+    OnSaveMoneyReward,
+    OnSpeedDoubleReward,
+    OnUFOReward,
+    OnUpgradeTopFortReward,
+    OpenGiftUI,
+    OpenHomePanel,
+    OpenShopPanel,
+    OpenUFOUI,
+    SaveFort,
+    SaveMoneyPig,
+    UpdateCoins,
+    UpgradeHomeUICoin,
+    UpgradeSugment,
+}
