@@ -290,6 +290,11 @@ public class GameConnection : BaseConnection
         while (iWebSocket.getAlive())
         {
             iResponseStr = iWebSocket.RecvString();
+            if (iResponseStr == null)
+            {
+                yield return 0;
+                continue;
+            }
 
             Debug.Log(" Receive Data :" + iResponseStr);
             if (iResponseStr != null)

@@ -16,7 +16,7 @@ public class HomeBG_Mediator : Mediator
     /// <summary>
     /// 服务器ip-测试机
     /// </summary>
-    private string ip = "203.0.113.5";
+    private string ip = NetworkSetting.mServerHost;
     /// <summary>
     /// 服务器端口-测试机
     /// </summary>
@@ -24,7 +24,7 @@ public class HomeBG_Mediator : Mediator
     /// <summary>
     /// 版本更新url
     /// </summary>
-    private string updateUrl = "http://203.0.113.5/race/index.php/Bisai/Jiekou/get_version";
+    private string updateUrl = "http://" + NetworkSetting.mServerHost + "/race/index.php/Bisai/Jiekou/get_version";
     /// <summary>
     /// 赛道信息 ble连接参数
     /// </summary>
@@ -55,6 +55,7 @@ public class HomeBG_Mediator : Mediator
         dispatcher.AddListener(IocMediator_Event.OnUpdating, OnUpdating);
         //赛道固件更新成功
         dispatcher.AddListener(IocMediator_Event.OnUpdateSuccess, OnUpdateSuccess);
+        dispatcher.Dispatch(IocMediator_Event.OnUpdateGame);
     }
 
     public override void OnRemove()

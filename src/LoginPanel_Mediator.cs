@@ -172,9 +172,9 @@ public class LoginPanel_Mediator : Mediator
         BaseController.GetInstance().SendMsg(nationalpacket);
     }
     //——测试网络
-    private string ip = "203.0.113.5";
+    private string ip = NetworkSetting.mServerHost;
     private int port = 2501;
-    private string updateUrl = @"http://203.0.113.5/app/index.php/Bisai/Jiekou/get_version1";
+    private string updateUrl = @"http://" + NetworkSetting.mServerHost + "/app/index.php/Bisai/Jiekou/get_version1";
 
     /// <summary>
     /// 用户信息

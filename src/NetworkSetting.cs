@@ -3,6 +3,7 @@ using UnityEngine;
 public class NetworkSetting
 {
     public static string mServerUrl = "http://192.168.1.170:8002";
+    public static string mServerHost => System.Environment.GetEnvironmentVariable("GAME_SERVER_IP") ?? "203.0.113.5";
 
 
 

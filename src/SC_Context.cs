@@ -26,9 +26,18 @@ public class SC_Context : MVCSContext
 
         mediationBinder.Bind<Home_View>().To<Home_Mediator>();
         mediationBinder.Bind<Shop_View>().To<Shop_Mediator>();
+        mediationBinder.Bind<LoginPanel_View>().To<LoginPanel_Mediator>();
+        mediationBinder.Bind<MainPanel_View>().To<MainPanel_Mediator>();
+        mediationBinder.Bind<HomeBG_View>().To<HomeBG_Mediator>();
+        mediationBinder.Bind<WaitPlayerBG_View>().To<WaitPlayerBG_Mediator>();
+        mediationBinder.Bind<StartBg_View>().To<StartBg_Mediator>();
+        mediationBinder.Bind<RankingBG_View>().To<RankingBG_Mediator>();
 
         injectionBinder.Bind<AudioManager>().To<AudioManager>().ToSingleton();
         injectionBinder.Bind<SDKManager>().To<SDKManager>().ToSingleton();
+        injectionBinder.Bind<GameRuleModel>().To<GameRuleModel>().ToSingleton();
+        injectionBinder.Bind<PlayerInfoDataModel>().To<PlayerInfoDataModel>();
+        injectionBinder.Bind<UserUseTrackDataModel>().To<UserUseTrackDataModel>();
 
 
 	}

@@ -14,6 +14,7 @@ public class SC_EVTB_Global
     {
         Sort,
         Random,
+        People,
     }
     /// <summary>
     /// This mode and buyState live only in memory, so each launch starts at Random and Money.

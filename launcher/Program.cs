@@ -1,0 +1,44 @@
+/*
+ * `dotnet run --project launcher -- fort|race|shop`: builds the scene, then runs frames at 60 a
+ * second of game time paced to the clock, with the command lines read from stdin run between
+ * frames. End of input quits.
+ */
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading;
+using UnityStandIn;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Launcher.Open(args.Length > 0 ? args[0] : "fort");
+
+        var queue = new ConcurrentQueue<string>();
+        var reader = new Thread(() =>
+        {
+            string line;
+            while ((line = Console.In.ReadLine()) != null) queue.Enqueue(line);
+            queue.Enqueue("quit");
+        });
+        reader.IsBackground = true;
+        reader.Start();
+
+        const double frame = 1.0 / 60;
+        Stopwatch clock = Stopwatch.StartNew();
+        double next = 0;
+        while (!Host.QuitRequested)
+        {
+            while (!Host.QuitRequested && queue.TryDequeue(out string line)) Launcher.Execute(line);
+            if (Host.QuitRequested) break;
+            Host.Step((float)frame);
+            next += frame;
+            double now = clock.Elapsed.TotalSeconds;
+            if (next > now) Thread.Sleep(TimeSpan.FromSeconds(next - now));
+            else if (now - next > 0.25) next = now; // behind (after a `wait`): no catching up
+        }
+        Launcher.StopServer();
+        return 0;
+    }
+}
