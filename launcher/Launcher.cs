@@ -9,6 +9,8 @@
  *   Launcher.Server             the in-process server stand-in (race/shop), or null
  * Commands: `<path> <method> [arg]`, `key <KeyCode>`, `wait <seconds>`, `server <json>`,
  * `show <path>`, `quit`. A path may hold spaces ("HomeView/MiddleUI/BottomFort (0)").
+ * `<path> onClick` taps a Button (invokes that UnityEvent field). Tests call Host.Reset and set
+ * Host.PlayerPrefsFile themselves before Open.
  */
 using System;
 using System.Globalization;
@@ -95,7 +97,9 @@ public static class Launcher
         return Send(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
     }
 
-    // `<path> <method> [arg]`: the shortest path that names an object with that method wins.
+    // `<path> <method> [arg]`: the shortest path naming an object with that method wins. Like a
+    // button's call, it reaches the first of the object's MonoBehaviours whose method takes the arg
+    // (a mediator on the same object may have a method of the same name).
     static string Send(string[] words)
     {
         string found = null, missing = null;
@@ -111,28 +115,42 @@ public static class Launcher
                 missing = method;
             }
             string arg = i + 1 < words.Length ? string.Join(" ", words, i + 1, words.Length - i - 1) : null;
-            MethodInfo m = FindMethod(go, method);
-            if (m == null)
+            string error = null;
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
             {
-                if (InvokeEvent(go, method)) return go.activeInHierarchy ? "" : path + " is inactive: not delivered";
-                continue;
-            }
-            if (!go.activeInHierarchy) return path + " is inactive: not delivered";
-            object value = null;
-            ParameterInfo[] ps = m.GetParameters();
-            if (ps.Length == 1 && arg != null)
-            {
+                MethodInfo m = FindMethod(mb, method);
+                if (m == null) continue;
+                if (!go.activeInHierarchy) return path + " is inactive: not delivered";
+                ParameterInfo[] ps = m.GetParameters();
+                object[] args = ps.Length == 0 ? null : new object[1];
+                if (ps.Length == 1 && arg != null)
+                {
+                    try
+                    {
+                        args[0] = Convert(arg, ps[0].ParameterType);
+                    }
+                    catch (Exception e)
+                    {
+                        error = error ?? "cannot read '" + arg + "' as " + ps[0].ParameterType.Name + ": " + e.Message;
+                        continue;
+                    }
+                }
+                else if (ps.Length == 1 && ps[0].ParameterType.IsValueType)
+                {
+                    args[0] = Activator.CreateInstance(ps[0].ParameterType);
+                }
                 try
                 {
-                    value = Convert(arg, ps[0].ParameterType);
+                    m.Invoke(mb, args);
                 }
-                catch (Exception e)
+                catch (TargetInvocationException e)
                 {
-                    return "cannot read '" + arg + "' as " + ps[0].ParameterType.Name + ": " + e.Message;
+                    Debug.LogException(e.InnerException ?? e);
                 }
+                return "";
             }
-            go.SendMessage(method, value);
-            return "";
+            if (error != null) return error;
+            if (InvokeEvent(go, method)) return go.activeInHierarchy ? "" : path + " is inactive: not delivered";
         }
         if (words.Length < 2) return "unknown command: " + string.Join(" ", words);
         return found == null ? "no object " + words[0] : "no method " + missing + " on " + found;
@@ -154,16 +172,13 @@ public static class Launcher
     }
 
     // As the engine finds a message: by name, no or one parameter, the most derived declaration.
-    static MethodInfo FindMethod(GameObject go, string name)
+    static MethodInfo FindMethod(MonoBehaviour mb, string name)
     {
-        foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+        for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
         {
-            for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1) return m;
-                }
+                if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1) return m;
             }
         }
         return null;

@@ -142,13 +142,14 @@ namespace UnityEngine
         }
 
         // Self first, then the children depth-first; only active objects unless includeInactive.
+        // The object's own component first, whatever its active state; then active children (or all).
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy) return default;
             T own = GetComponent<T>();
             if (own != null) return own;
             foreach (Transform child in m_Transform.m_Children)
             {
+                if (!includeInactive && !child.gameObject.activeSelf) continue;
                 T found = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (found != null) return found;
             }
