@@ -80,6 +80,7 @@ public class DailyAwardFrame : MonoBehaviour
             {
                 Debug.Log("当天没有签到过索引还是7,证明这是新的签到开始了");
                 currentDoubleIndex = 0;
+                PlayerPrefs.SetInt("currentDay", 0);
                 for (int i = 0; i < dayGetAwardButtons.Length; i++)
                 {
                     dayGetAwardButtons[i].SetActive(false);

@@ -1506,7 +1506,7 @@ public class Home_View : View
     public void OnVideoGiftRewardHandle()
     {
         int fortLevel = SC_EVTB_Global.fortMaxLevel - 6;
-        if (fortLevel < 0)
+        if (fortLevel < 1)
         {
             fortLevel = 1;
         }
