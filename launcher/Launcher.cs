@@ -150,7 +150,8 @@ public static class Launcher
                 return "";
             }
             if (error != null) return error;
-            if (InvokeEvent(go, method)) return go.activeInHierarchy ? "" : path + " is inactive: not delivered";
+            bool active = go.activeInHierarchy;
+            if (InvokeEvent(go, method)) return active ? "" : path + " is inactive: not delivered";
         }
         if (words.Length < 2) return "unknown command: " + string.Join(" ", words);
         return found == null ? "no object " + words[0] : "no method " + missing + " on " + found;

@@ -6,7 +6,9 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Globalization;
 using System.Threading;
+using UnityEngine;
 using UnityStandIn;
 
 public static class Program
@@ -28,9 +30,16 @@ public static class Program
         const double frame = 1.0 / 60;
         Stopwatch clock = Stopwatch.StartNew();
         double next = 0;
+        float resume = 0;
         while (!Host.QuitRequested)
         {
-            while (!Host.QuitRequested && queue.TryDequeue(out string line)) Launcher.Execute(line);
+            // A typed `wait` lets that much time pass at the frame pace before the next line runs.
+            while (!Host.QuitRequested && Time.unscaledTime >= resume && queue.TryDequeue(out string line))
+            {
+                string[] words = line.Trim().Split(' ', 2);
+                if (words[0] == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) resume = Time.unscaledTime + seconds;
+                else Launcher.Execute(line);
+            }
             if (Host.QuitRequested) break;
             Host.Step((float)frame);
             next += frame;
