@@ -34,6 +34,8 @@ namespace UnityEngine
         long total = -1;
         byte[] body;
         string failure;
+        // As in Unity, a yield on the request resumes on a later frame, never in the frame that made it.
+        readonly int startFrame = Time.frameCount;
 
         public WWW(string url) : this(url, (byte[])null) { }
 
@@ -77,7 +79,7 @@ namespace UnityEngine
             done = true;
         }
 
-        public override bool keepWaiting => !done;
+        public override bool keepWaiting => !done || Time.frameCount == startFrame;
 
         public bool isDone => done;
 
