@@ -291,7 +291,6 @@ public class FortTests : FortTest
     }
 
     // Auto-composite (bought with a video) merges equal forts now, then each new fort.
-    // FAILS: SC_EVTB_SmallGiftController dispatches OnAutoComposite while the tapped gift (Destroy waits for the frame's end) is still the slot's child 0, tagged "Gift", so AutoComposite skips the slot and the new fort stays unmerged.
     [Fact]
     public void AutoComposite_MergesEqualFortsWhileOn()
     {
