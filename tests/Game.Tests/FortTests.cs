@@ -290,7 +290,7 @@ public class FortTests : FortTest
         Assert.Equal(0f, Scale("HomeView/DestroyFortUI"));
     }
 
-    // Auto-composite (bought with a video) merges equal forts now, then each new fort.
+    // Auto-composite (bought with a video) merges two equal forts.
     [Fact]
     public void AutoComposite_MergesEqualFortsWhileOn()
     {
