@@ -161,6 +161,8 @@ public class WaitPlayerBG_Mediator : Mediator
         {
             playerhandleInfos[int.Parse(poss[0]) - 1] = lastinfo;
             playerhandleInfos.Remove(int.Parse(poss[1]) - 1);
+            handidArray.Remove(int.Parse(poss[0]) - 1);
+            handidArray.Add(int.Parse(poss[1]) - 1);
         }
         for (int i = 0; i < SC_Global.players.Count; i++)
         {

@@ -350,7 +350,6 @@ public class RaceTests : SceneTest
         Assert.Equal((3, 2), (Player("Ann").playerHandleID, Player("Ann").playerRank));
         Assert.Equal(1, Player("Bob").playerHandleID);
 
-        // FAILS: WaitPlayerBG_Mediator.OnChangePlayerPos (move to a free handle) never updates handidArray, so Cy gets Ann's handle 3 and playerhandleInfos.Add throws.
         Join("Cy");
         Assert.Equal(2, Player("Cy")?.playerHandleID);
         Assert.Equal("Ann", TextOf("WaitPlayerBG/Players/0/0"));

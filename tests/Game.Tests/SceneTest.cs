@@ -37,6 +37,10 @@ public abstract class SceneTest : IDisposable
         SC_EVTB_Global.enemys2.Clear();
         SC_Global.players.Clear();
         SC_Global.users.Clear();
+        SC_Global.speedtext = 10;
+        SC_Global.oiltext = 8;
+        SC_Global.braketext = 7;
+        SC_Global.isBlueToothConnect = false;
         onLog = line => { lock (log) log.Add(line); };
         Host.Log += onLog;
     }
