@@ -107,8 +107,7 @@ public class ShopTests : SceneTest
         Assert.False(SC_Global.users.ContainsKey(1));
     }
 
-    // Crossings: best laps, rows re-ranked (new leader spoken), bests sent (55), the total-rank answer fills
-    // the first-player rows and re-requests 60/56/57, the boards and the refresh speech follow.
+    // Crossings: best laps, rows re-ranked (leader spoken), bests sent (55), total-rank answer fills row 10, 60/56/57 again, refresh speech.
     [Fact]
     public void LapCrossingsRankDriversAndSendBestTimes()
     {
@@ -158,8 +157,7 @@ public class ShopTests : SceneTest
         Assert.Equal(new[] { "_2,3,4,5,6" }, Sent(53));
     }
 
-    // GetBestRingList as the crossings feed it: the shortest lap wherever it lies, a slower lap keeps it,
-    // only an improvement is sent; a track reset (time going back) starts the list again.
+    // Rule GetBestRingList, fed by crossings: shortest lap wherever it lies, only improvements sent, a track reset restarts it.
     [Fact]
     public void BestLapIsShortestLapOfTheCrossings()
     {
