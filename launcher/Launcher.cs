@@ -50,7 +50,7 @@ public static class Launcher
             Environment.SetEnvironmentVariable("GAME_SERVER_IP", "127.0.0.1");
         }
         var server = new GameServer();
-        server.Log += line => Console.WriteLine("[server] " + line);
+        server.Log += Console.WriteLine;
         server.Start("127.0.0.1");
         Server = server;
     }

@@ -101,6 +101,8 @@ public class ShopTests : SceneTest
 
         Server(52, "7");
         Assert.True(RunUntil(() => Said("1号手柄，Ann，下机成功！"), 30), "no goodbye speech");
+        AudioSource voice = SC_SpeechTools._instance.GetComponent<AudioSource>();
+        Assert.True(RunUntil(() => voice.isPlaying && voice.clip.name.Contains("下机成功"), 30), "the queued line never followed the first");
         Assert.Equal("", Row(0, "0/0"));
         Assert.Equal("", Row(0, "4/0"));
         Assert.Equal("defaultHead", Obj("Players/0/2/0/0").GetComponent<Image>().sprite.name);
