@@ -43,7 +43,7 @@ namespace GameServerStandIn
         CancellationTokenSource stopping;
 
         /// <summary>Version the check answers "1" (up to date) for; any other posted version gets "0".</summary>
-        public string LatestVersion { get; set; } = "1.0";
+        public string LatestVersion { get; set; } = Environment.GetEnvironmentVariable("GAME_SERVER_LATEST_VERSION") ?? "1.0";
         public int HttpPort { get; private set; }
         public int RacePort { get; private set; }
         public int ShopPort { get; private set; }
