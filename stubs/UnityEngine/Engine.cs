@@ -53,22 +53,15 @@ namespace UnityEngine
         Mouse1 = 324
     }
 
-    // Keys are pressed by the host (Host.PressKey) for one frame; there is no mouse.
+    // Keys are pressed by the host (Host.PressKey) for one frame.
     public static class Input
     {
         internal static readonly System.Collections.Generic.HashSet<KeyCode> pending = new System.Collections.Generic.HashSet<KeyCode>();
         internal static readonly System.Collections.Generic.HashSet<KeyCode> down = new System.Collections.Generic.HashSet<KeyCode>();
-        internal static readonly System.Collections.Generic.HashSet<KeyCode> up = new System.Collections.Generic.HashSet<KeyCode>();
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
         public static bool GetKey(KeyCode key) => down.Contains(key);
-
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-
-        public static bool GetMouseButtonDown(int button) => false;
-
-        public static bool GetMouseButton(int button) => false;
 
         // Frame start: the keys the host pressed are down this frame.
         internal static void BeginFrame()
@@ -77,11 +70,9 @@ namespace UnityEngine
             pending.Clear();
         }
 
-        // Frame end: they are released (up during the next frame).
+        // Frame end: they are released.
         internal static void EndFrame()
         {
-            up.Clear();
-            up.UnionWith(down);
             down.Clear();
         }
 
@@ -89,7 +80,6 @@ namespace UnityEngine
         {
             pending.Clear();
             down.Clear();
-            up.Clear();
         }
     }
 
@@ -111,8 +101,6 @@ namespace UnityEngine
         public static RuntimePlatform platform => Host.Platform;
 
         public static string version => Host.Version;
-
-        public static bool isPlaying => true;
 
         public static string persistentDataPath
         {
@@ -138,8 +126,6 @@ namespace UnityEngine
 
         public static void Log(object message, Object context) => Log(message);
 
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-
         public static void LogWarning(object message) => Host.WriteLog("Warning: " + Text(message));
 
         public static void LogWarning(object message, Object context) => LogWarning(message);
@@ -148,25 +134,17 @@ namespace UnityEngine
 
         public static void LogError(object message, Object context) => LogError(message);
 
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-
         public static void LogException(Exception exception) =>
             Host.WriteLog("Error: " + exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace);
 
         static string Text(object message) => message == null ? "Null" : message.ToString();
     }
 
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
-
     public static class Screen
     {
         public static int width { get; internal set; } = 1080;
         public static int height { get; internal set; } = 1920;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; } = -2;
     }
 
     public static class SystemInfo
