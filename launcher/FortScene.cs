@@ -3,6 +3,7 @@
  * DailyAwardFrame, SDKManager and the fort prefabs (blank placeholder art), objects named
  * after what the code reads.
  */
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
@@ -17,6 +18,10 @@ public static class FortScene
 
         GameObject sdk = Node("SDKManager", r, 0, typeof(SDKManager));
         Fill(sdk.GetComponent<SDKManager>(), "backButtonCooldown", 2f);
+        // FORT_CHANNEL: the app-store channel the build is made for; FORT_ADS=1: what the ad SDK sets once ads are there.
+        string channel = Environment.GetEnvironmentVariable("FORT_CHANNEL");
+        if (!string.IsNullOrEmpty(channel)) Fill(sdk.GetComponent<SDKManager>(), "channel", channel);
+        if (Environment.GetEnvironmentVariable("FORT_ADS") == "1") SC_EVTB_Global.isAds = true;
         GameObject daily = Node("DailyAwardFrame", r, 0, typeof(DailyAwardFrame));
         Node("DestroyEffectTarget", r).transform.localPosition = new Vector3(-380, 880, 0);
 
@@ -30,6 +35,10 @@ public static class FortScene
         Fill(changeScene, "currentScene", home);
         BuildPrefabs(fortImg, skins, bodies, heads);
         Start(root);
+        if (!string.IsNullOrEmpty(channel))
+        {
+            ((SDKManager)root.GetComponent<SC_ContextView>().context.injectionBinder.GetInstance(typeof(SDKManager), null)).channel = channel;
+        }
     }
 
     static GameObject BuildHome(Transform r, GameObject daily, Sprite[] fortImg, Sprite[] skins, Sprite[] bodies, Sprite[] heads)

@@ -8,7 +8,7 @@
  *   Launcher.Show(path)         the subtree as `show` prints it
  *   Launcher.Server             the in-process server stand-in (race/shop), or null
  * Commands: `<path> <method> [arg]`, `key <KeyCode>`, `wait <seconds>`, `server <json>`,
- * `show <path>`, `quit`. A path may hold spaces ("HomeView/MiddleUI/BottomFort (0)").
+ * `show <path>`, `dispatch <IocMediator_Event> [data]`, `rule <id>,<name>,<type>,<unit>,<mode>`, `quit`. A path may hold spaces ("HomeView/MiddleUI/BottomFort (0)").
  * `<path> onClick` taps a Button (invokes that UnityEvent field). Tests call Host.Reset and set
  * Host.PlayerPrefsFile themselves before Open.
  */
@@ -17,6 +17,7 @@ using System.Globalization;
 using System.Reflection;
 using System.Text;
 using GameServerStandIn;
+using strange.extensions.context.impl;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -93,8 +94,46 @@ public static class Launcher
                 return "server: sent to " + Server.Broadcast(rest) + " client(s)";
             case "show":
                 return Show(rest);
+            case "dispatch":
+                return Dispatch(rest);
+            case "rule":
+                return Rule(rest);
         }
         return Send(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+    }
+
+    // What the absent create-game screen and the waiting room's drag and delete controls dispatch:
+    // that event on the context's dispatcher, with the rest of the line as its string data.
+    static string Dispatch(string rest)
+    {
+        string[] words = rest.Split(' ', 2);
+        if (MVCSContext.firstContext == null) return "no context in this scene";
+        if (!Enum.TryParse(words[0], out IocMediator_Event e)) return "no event " + words[0];
+        try
+        {
+            MVCSContext.firstContext.dispatcher.Dispatch(e, words.Length > 1 ? words[1].Trim() : null);
+        }
+        catch (Exception ex)
+        {
+            Debug.LogException(ex);
+        }
+        return "";
+    }
+
+    // The game rule as the absent create-game screen sets it in the context's GameRuleModel
+    // (type 0: laps, unit the lap count; type 1: timed, unit seconds).
+    static string Rule(string rest)
+    {
+        string[] v = rest.Split(',');
+        if (v.Length != 5) return "rule needs <id>,<name>,<type>,<unit>,<mode>";
+        if (MVCSContext.firstContext == null) return "no context in this scene";
+        var rule = (GameRuleModel)MVCSContext.firstContext.injectionBinder.GetInstance(typeof(GameRuleModel), null);
+        rule.currentGameID = v[0];
+        rule.currentGameName = v[1];
+        rule.currentRuleType = v[2];
+        rule.currentRuleUnit = v[3];
+        rule.currentRuleMode = v[4];
+        return "";
     }
 
     // `<path> <method> [arg]`: the shortest path naming an object with that method wins. Like a

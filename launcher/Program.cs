@@ -1,7 +1,7 @@
 /*
  * `dotnet run --project launcher -- fort|race|shop`: builds the scene, then runs frames at 60 a
  * second of game time paced to the clock, with the command lines read from stdin run between
- * frames. End of input quits.
+ * frames, the first after the first frame. End of input quits.
  */
 using System;
 using System.Collections.Concurrent;
@@ -33,6 +33,8 @@ public static class Program
         float resume = 0;
         while (!Host.QuitRequested)
         {
+            // As in Unity, no input before the first frame.
+            Host.Step((float)frame);
             // A typed `wait` lets that much time pass at the frame pace before the next line runs.
             while (!Host.QuitRequested && Time.unscaledTime >= resume && queue.TryDequeue(out string line))
             {
@@ -40,8 +42,6 @@ public static class Program
                 if (words[0] == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) resume = Time.unscaledTime + seconds;
                 else Launcher.Execute(line);
             }
-            if (Host.QuitRequested) break;
-            Host.Step((float)frame);
             next += frame;
             double now = clock.Elapsed.TotalSeconds;
             if (next > now) Thread.Sleep(TimeSpan.FromSeconds(next - now));

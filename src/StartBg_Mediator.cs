@@ -140,6 +140,7 @@ public class StartBg_Mediator : Mediator
         BaseController.GetInstance().SendMsg(packet);
         StopAllCoroutines();
         startBg_View.isStartTime = false;
+        OnInitStartBgScene();
     }
 
     public void OnGameOver(IEvent evt)

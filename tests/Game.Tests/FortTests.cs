@@ -446,6 +446,30 @@ public class FortTests : FortTest
         Assert.Equal(0, Obj("HomeView/UFOParent").transform.childCount);
     }
 
+    // FORT_CHANNEL=OPPO and FORT_ADS=1: the ad buttons show; a video asked for goes to the ad plug-in and its
+    // watched callback pays out.
+    [Fact]
+    public void AdChannelSettings_VideoRewardPaysOut()
+    {
+        Environment.SetEnvironmentVariable("FORT_CHANNEL", "OPPO");
+        Environment.SetEnvironmentVariable("FORT_ADS", "1");
+        try
+        {
+            OpenLater();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("FORT_CHANNEL", null);
+            Environment.SetEnvironmentVariable("FORT_ADS", null);
+        }
+        Assert.True(Active("HomeView/MoreUI/AdsButtons/0"));
+        Do("HomeView OnVideoAddStarReward");
+        Assert.True(Logged("currentActivity.UShowReward(22222)"));
+        Assert.Equal("3", TextOf(Star));
+        Do("SDKManager rewardVideoAdDid 22222");
+        Assert.Equal("8", TextOf(Star));
+    }
+
     // Ad reward callbacks: each videoState reaches its Home_View handler.
     [Fact]
     public void AdRewardCallbacks_ReachTheirHandlers()

@@ -23,9 +23,6 @@ public class RaceTests : SceneTest
 
     static void Cross(int car, int ms) => Launcher.Execute("ConnectBluetoothTool OnReadTimeCallBack {\"car\":\"" + car + "\",\"time\":\"" + ms + "\"}");
 
-    // What the absent drag and remove controls of the waiting room send.
-    static void Event(IocMediator_Event e, string data) => Obj("WaitPlayerBG").GetComponent<WaitPlayerBG_Mediator>().dispatcher.Dispatch(e, data);
-
     // The race scene with its socket up (the QR from Cmd 101 shown).
     void OpenRace()
     {
@@ -42,18 +39,14 @@ public class RaceTests : SceneTest
         return RunUntil(() => names.All(n => Player(n)?.playerHeadIconSprite != null));
     }
 
-    // Waiting room made current, a lap race of `laps` set as the create-game screen would, Ann and Bob joined,
-    // the slider pulled; returns the packet count at the start screen.
+    // A lap race of `laps` set and the waiting room entered as the create-game screen would, Ann and Bob
+    // joined, the slider pulled; returns the packet count at the start screen.
     int ToStartScreen(string laps)
     {
         OpenRace();
+        Do("rule g" + laps + ",Cup,0," + laps + ",0");
+        Do("dispatch OnInitWaitPlayerBgScene");
         Do("Aries_ChangeScene ChangeScene WaitPlayerBG");
-        GameRuleModel rule = Obj("StartBg").GetComponent<StartBg_Mediator>().gamerule;
-        rule.currentGameID = "g" + laps;
-        rule.currentGameName = "Cup";
-        rule.currentRuleType = "0";
-        rule.currentRuleUnit = laps;
-        rule.currentRuleMode = "0";
         Assert.True(Join("Ann", "Bob"));
         Do("WaitPlayerBG OnValueChange 1");
         Run(0.5f);
@@ -160,8 +153,8 @@ public class RaceTests : SceneTest
         Assert.NotEqual("defaultHead", Obj("WaitPlayerBG/Players/0/2/0/0").GetComponent<Image>().sprite.name);
         Assert.True(Obj("WaitPlayerBG/UnLockNextBtn").activeSelf);
 
-        Event(IocMediator_Event.OnChangePlayerPos, "2,1");
-        Event(IocMediator_Event.OnDeletePlayerInfo, "3");
+        Do("dispatch OnChangePlayerPos 2,1");
+        Do("dispatch OnDeletePlayerInfo 3");
         Assert.Equal("", TextOf("WaitPlayerBG/Players/2/0"));
         Assert.Equal(2, SC_Global.players.Count);
 
@@ -219,30 +212,43 @@ public class RaceTests : SceneTest
 
         JsonArray results = JsonNode.Parse(Sent(mark, 18).Single()).AsArray();
         JsonNode ann = results.Single(r => r["id"].ToString() == "Ann");
+        Assert.Equal("g2", ann["bs_id"].ToString());
         Assert.Equal("1", ann["rank"].ToString());
         Assert.Equal("2", ann["ring"].ToString());
         Assert.Equal("1000,3000,5000", ann["circle_time"].ToString());
         Assert.Equal("2", results.Single(r => r["id"].ToString() == "Bob")["rank"].ToString());
     }
 
-    // Run away during the countdown: 25 sent, the countdown closes, ready comes back, crossings no longer count.
+    // Run away mid-race: 25 sent, the countdown closes, ready comes back, crossings no longer count; a restart
+    // counts only its own crossings.
     [Fact]
-    public void RunAwayStopsTheRace()
+    public void RunAwayStopsTheRaceAndRestartCountsAnew()
     {
         int mark = ToStartScreen("3");
         Do("StartBg OnReadyButtonClick");
         Do("ConnectBluetoothTool ConnectDevice Track-01");
         Do("StartBg OnStartCountDownButtonClick");
-        Run(2f);
+        Run(6.5f);
+        Cross(1, 10000);
+        Cross(1, 12000);
+        Assert.Equal("1/3", TextOf("StartBg/PlayerRankData/0/6"));
         Do("StartBg OnRunAwayView");
         Assert.True(RunUntil(() => Sent(mark, 25).Length > 0));
         Assert.Equal(new[] { "g3" }, Sent(mark, 25));
         Assert.False(Obj("StartBg/CountDownPanel").activeSelf);
         Assert.True(Obj("StartBg/ReadyGameBtn").activeSelf);
-        Run(6f);
-        Cross(1, 1000);
-        Cross(1, 3000);
         Assert.Equal("0/3", TextOf("StartBg/PlayerRankData/0/6"));
+        Cross(1, 14000);
+        Assert.Equal("0/3", TextOf("StartBg/PlayerRankData/0/6"));
+
+        Do("StartBg OnReadyButtonClick");
+        Do("StartBg OnStartCountDownButtonClick");
+        Run(6.5f);
+        Cross(1, 1000);
+        Cross(1, 4500);
+        Assert.Equal("1/3", TextOf("StartBg/PlayerRankData/0/6"));
+        Assert.Equal("00:03.500", TextOf("StartBg/PlayerRankData/0/7"));
+        Assert.Equal("00:00:03.500", TextOf("StartBg/PlayerRankData/0/9"));
     }
 
     // Speed, oil and brake settings reach the chosen cars (or all) through the track.
@@ -342,11 +348,11 @@ public class RaceTests : SceneTest
         OpenRace();
         Do("Aries_ChangeScene ChangeScene WaitPlayerBG");
         Assert.True(Join("Ann", "Bob"));
-        Event(IocMediator_Event.OnChangePlayerPos, "1,2");
+        Do("dispatch OnChangePlayerPos 1,2");
         Assert.Equal((2, 1), (Player("Ann").playerHandleID, Player("Ann").playerRank));
         Assert.Equal((1, 0), (Player("Bob").playerHandleID, Player("Bob").playerRank));
 
-        Event(IocMediator_Event.OnChangePlayerPos, "3,2");
+        Do("dispatch OnChangePlayerPos 3,2");
         Assert.Equal((3, 2), (Player("Ann").playerHandleID, Player("Ann").playerRank));
         Assert.Equal(1, Player("Bob").playerHandleID);
 
