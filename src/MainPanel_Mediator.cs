@@ -124,6 +124,7 @@ public class MainPanel_Mediator : Mediator {
     }
 
     public void OnUpdateTrack() {
+        mainPanel_View.UpdateNewTrack();
     }
 
     public void OnYesUpdateTrack() {

@@ -186,4 +186,42 @@ public class ShopTests : SceneTest
         Assert.True(RunUntil(() => Sent(55).Count >= 4, 10));
         Assert.Equal(new[] { "31_7000", "31_6000", "31_5500", "31_7000" }, Sent(55));
     }
+
+    // Track: the scan lists the stand-in's tracks, a tap connects one and closes the list; the track's update offer
+    // opens the panel, yes runs the progress to 100% and success closes it; no closes it and quits.
+    [Fact]
+    public void TrackUpdateOfferRunsToSuccess()
+    {
+        Bind();
+        System.Environment.SetEnvironmentVariable("TRACK_NAMES", "A,B");
+        try
+        {
+            Do("MainPanel ShowTrackList");
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("TRACK_NAMES", null);
+        }
+        Transform grid = Obj("MainPanel/TrackList/Grid").transform;
+        Assert.Equal(new[] { "A", "B" }, Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).GetComponentInChildren<Text>().text));
+        Do("MainPanel/TrackList/Grid/cell(Clone) onClick");
+        Assert.True(Logged("ConnectBluetoothTool.ConnectDevice(A)"));
+        Assert.False(Obj("MainPanel/TrackList").activeSelf);
+
+        GameObject panel = Obj("MainPanel/UpdateTrackPanel");
+        Do("ConnectBluetoothTool OnUpdateTrack fw");
+        Assert.True(panel.activeSelf, "update offer not shown");
+        Do("MainPanel YesUpdateTrackButton");
+        Assert.True(Logged("ConnectBluetoothTool.UpdateTrack()"));
+        Assert.True(RunUntil(() => TextOf("MainPanel/UpdateTrackPanel/UpdateTrackProgressText") == "20%", 5));
+        Assert.True(RunUntil(() => !panel.activeSelf, 5), "success did not close the panel");
+        Assert.Equal("100%", TextOf("MainPanel/UpdateTrackPanel/UpdateTrackProgressText"));
+        Assert.Equal(1f, Obj("MainPanel/UpdateTrackPanel/UpdateTrackSlider").GetComponent<Slider>().value);
+
+        Do("ConnectBluetoothTool OnUpdateTrack fw");
+        Assert.True(panel.activeSelf);
+        Do("MainPanel NoUpdateTrackButton");
+        Assert.False(panel.activeSelf);
+        Assert.True(Host.QuitRequested);
+    }
 }
