@@ -83,7 +83,7 @@ public class Aries_Tools : View
             // Only GET sets a 20-second timeout; POST keeps the default.
             webRequest.Timeout = 20000;
             webRequest.ContentType = "application/x-www-form-urlencoded";
-            webRequest.ContentLength = datas.Length;
+            webRequest.ContentLength = 0;
             webRequest.Headers.Add("X-Device-UUID", SystemInfo.deviceUniqueIdentifier);
         }
 
@@ -120,6 +120,8 @@ public class Aries_Tools : View
 
         StreamReader srd = new StreamReader(webResponse.GetResponseStream(), System.Text.Encoding.UTF8);
         string content = srd.ReadToEnd();
+        srd.Close();
+        webResponse.Close();
 
         //如果需要延迟再分派事件可使用的方式
         yield return new WaitForEndOfFrame();

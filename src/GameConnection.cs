@@ -18,10 +18,10 @@ public class GameConnection : BaseConnection
 
     public void InitWebConnection(PacketFactory factory, string baseUrl)
     {
+        iFactory = factory;
+
         if (baseUrl != iBaseHttpUrl)
         {
-            iFactory = factory;
-
             if (string.IsNullOrEmpty(baseUrl))
             {
                 iBaseHttpUrl = "";
@@ -84,6 +84,7 @@ public class GameConnection : BaseConnection
             byte[] bytes = www.bytes;
             iResponseStr = GetResievedString(bytes);
         }
+        www.Dispose();
 
         Debug.Log("Receive Data :" + iResponseStr);
 
@@ -186,9 +187,8 @@ public class GameConnection : BaseConnection
             {
                 Debug.Log(requestId + " Receive Data :" + iResponseStr);
                 JsonData ppData = JsonMapper.ToObject(iResponseStr);
-                Debug.Log("int.Parse (joe[id] ===> :" + int.Parse(ppData["cmd"].ToString()));
-                iPacketMessageHandlers.Add(int.Parse(ppData["cmd"].ToString()), iResponseStr);
-                iWebSocket.RecvString();
+                Debug.Log("int.Parse (joe[id] ===> :" + int.Parse(ppData["Cmd"].ToString()));
+                iPacketMessageHandlers[int.Parse(ppData["Cmd"].ToString())] = iResponseStr;
                 break;
             }
             yield return 0;
@@ -247,6 +247,7 @@ public class GameConnection : BaseConnection
                 {
                     errorFunc(GetErrorID());
                 }
+                break;
             }
             yield return 0;
         }
@@ -310,10 +311,14 @@ public class GameConnection : BaseConnection
                     JsonData ppData = JsonMapper.ToObject(iResponseStr);
 
 
-                    iPacketFunctionHandlers.Add(int.Parse(ppData["Cmd"].ToString()), completFunc);
-                    iErrorFunctionHandlers.Add(int.Parse(ppData["Cmd"].ToString()), errorFunc);
+                    // A request waiting for this Cmd keeps its own handlers.
+                    if (!iPacketFunctionHandlers.ContainsKey(int.Parse(ppData["Cmd"].ToString())))
+                    {
+                        iPacketFunctionHandlers.Add(int.Parse(ppData["Cmd"].ToString()), completFunc);
+                        iErrorFunctionHandlers.Add(int.Parse(ppData["Cmd"].ToString()), errorFunc);
+                    }
 
-                    iPacketMessageHandlers.Add(int.Parse(ppData["Cmd"].ToString()), iResponseStr);
+                    iPacketMessageHandlers[int.Parse(ppData["Cmd"].ToString())] = iResponseStr;
                 }
                 foreach (int key in new List<int>(iPacketMessageHandlers.Keys))
                 {

@@ -27,7 +27,7 @@ public class GameController : BaseController
         {
             iConnection = gameObject.AddComponent<GameConnection>();
         }
-        iConnection.InitWebConnection(GamePacketsFactory.CreateF(), NetworkSetting.mServerUrl);
+        iConnection.InitWebConnection(GamePacketsFactory.CreateF(), string.IsNullOrEmpty(url) ? NetworkSetting.mServerUrl : url);
     }
 
     public override void GetHttpConnection(int requestId, BaseRequestPacket a_params, BaseConnection.CompleteFunction rCompletFunc, BaseConnection.ErrorFunction rErrorFunc = null)

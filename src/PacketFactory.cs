@@ -35,13 +35,13 @@ public class PacketFactory : MonoBehaviour
         JsonData json = LitJson.JsonMapper.ToObject(jstr);
 
         // 服务器返回错误包
-        if (json["error"] != null)
+        if (json.ContainsKey("error") && json["error"] != null)
         {
             result = GetPacket(json["error"], null);
             return (-1);
         }
         // 服务器返回数据包
-        if (json["data"] != null)
+        if (json.ContainsKey("data") && json["data"] != null)
         {
             result = GetPacket(json["data"], null);
             return 0;
@@ -62,7 +62,7 @@ public class PacketFactory : MonoBehaviour
             return -1;
         }
         // 服务器返回数据包
-        if (json["Msg"] != null)
+        if (json.ContainsKey("Msg") && json["Msg"] != null)
         {
             PacketCreateFunc packetCreateFunc;
 
@@ -99,11 +99,11 @@ public class PacketFactory : MonoBehaviour
         {
             arrayObj = new ArrayList();
         }
-        else if (json.IsArray)
+        if (json.IsArray)
         {
             foreach (JsonData item in json)
             {
-                return GetPacket(item, arrayObj);
+                GetPacket(item, arrayObj);
             }
         }
         else
@@ -112,7 +112,7 @@ public class PacketFactory : MonoBehaviour
             PacketCreateFunc packetCreateFunc;
             if (packetHandle.TryGetValue(opCode, out packetCreateFunc))
             {
-                object pack = packetCreateFunc(json);
+                object pack = packetCreateFunc(json.ToJson());
 
                 arrayObj.Add(pack);
             }
@@ -133,7 +133,7 @@ public class PacketFactory : MonoBehaviour
         JsonData json = LitJson.JsonMapper.ToObject(jStr);
 
         // 是否包含服务器错误
-        if (json["Msg"] == null)
+        if (!json.ContainsKey("error") || json["error"] == null)
         {
             return "None Error";
         }

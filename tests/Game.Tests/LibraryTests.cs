@@ -110,6 +110,11 @@ public class LibraryTests : SceneTest
             Aries_Tools._instance.GetHttpRequest(url + "/api/auth", true, "", "OnSignin");
             Assert.True(RunUntil(() => got.Count == 2, 10), "no answer to the second request");
             Assert.Equal(new[] { "signin POST /api/auth", "", "sid=s1; path=/" }, got[1].Split('|')[..3]);
+
+            Aries_Global._u = 7;
+            Aries_Tools._instance.GetHttpRequest(url + Aries_Global.HttpUrlMethod["PhoneLoginGetCode"], false, "phone=123", "OnSignin");
+            Assert.True(RunUntil(() => got.Count == 3, 10), "no answer to the GET");
+            Assert.Equal(new[] { "signin GET /api/sms/send?phone=123&_u=7&_q=q9", "" }, got[2].Split('|')[..2]);
         }
         finally
         {
@@ -120,7 +125,8 @@ public class LibraryTests : SceneTest
         }
     }
 
-    // PacketFactory's ArrayList path: neither error nor data gives -2 and no list, an error body -1.
+    // PacketFactory's ArrayList path: neither error nor data gives -2 and no list, an error body -1 with its
+    // packet, a data array without an error key 0 with a packet for each element.
     [Fact]
     public void PacketFactoryArrayListPath()
     {
@@ -128,7 +134,11 @@ public class LibraryTests : SceneTest
         Assert.Equal(-2, factory.GetPacket("{\"error\":null,\"data\":null}", out ArrayList none));
         Assert.Null(none);
         Assert.Equal(-1, factory.GetPacket("{\"error\":{\"opCode\":99,\"msg\":\"bad\"}}", out ArrayList errors));
-        Assert.Null(errors);
+        Assert.Equal("bad", Assert.IsType<ErrorPesponsePacket>(Assert.Single(errors)).msg);
+        Assert.Equal(0, factory.GetPacket("{\"data\":[{\"opCode\":101,\"Msg\":\"a\"},{\"opCode\":102,\"Msg\":\"b\"}]}", out ArrayList data));
+        Assert.Equal(2, data.Count);
+        Assert.Equal("a", Assert.IsType<BindUserResponsePacket>(data[0]).Msg);
+        Assert.Equal("b", Assert.IsType<BindUserReturnSuccessInfoResponsePacket>(data[1]).Msg);
     }
 
     // UGUI box collider: follows the rect every frame while AdjustBoxCollider is set; stays when not;

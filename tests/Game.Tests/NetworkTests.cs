@@ -1,4 +1,9 @@
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
@@ -45,10 +50,60 @@ public class NetworkTests : SceneTest
         Assert.Contains(Launcher.Server.Received.Skip(mark), r => r.Port == 2500 && r.Json.Contains("\"Cmd\":77"));
 
         Do("server {\"Cmd\":999,\"Msg\":\"\",\"error\":\"track offline\"}");
+        Do("server {\"Cmd\":77,\"Msg\":\"no packet for it\"}");
         Do("server {\"Cmd\":102,\"Msg\":\"1\"}");
         Assert.True(RunUntil(() => Logged("绑定成功"), 10), "receive loop stopped after an error packet");
         Assert.True(Logged("Receive Data :{\"Cmd\":999,\"Msg\":\"\",\"error\":\"track offline\"}"));
         Assert.False(Logged("Exception"));
+    }
+
+    static int Queued(WebSocket socket) =>
+        ((ConcurrentQueue<string>)typeof(WebSocket).GetField("mMessages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(socket)).Count;
+
+    // Socket requests, with the server URL set to the connection's own default: a request takes the queued reply
+    // and leaves the next packet to the receive loop; a string request answers once; a reply that the receive
+    // loop reads goes to the request waiting for it, and the loop goes on.
+    [Fact]
+    public void SocketRequestsTakeTheirReplyAndTheLoopGoesOn()
+    {
+        string serverUrl = NetworkSetting.mServerUrl;
+        NetworkSetting.mServerUrl = (string)typeof(GameConnection).GetField("iBaseHttpUrl", BindingFlags.NonPublic | BindingFlags.Instance)
+            .GetValue(new GameObject("probe").AddComponent<GameConnection>());
+        try
+        {
+            OpenRaceSocket();
+            HeartBeatTools._instance.isStart = false;
+            BaseController net = BaseController.GetInstance();
+            WebSocket socket = Obj("GameController").GetComponent<GameConnection>().iWebSocket;
+            var got = new List<string>();
+            BaseConnection.CompleteFunction done = p => got.Add(((GetPKListResponsePacket)p).Msg);
+            BaseConnection.ErrorFunction failed = e => got.Add("error " + e);
+
+            Do("server {\"Cmd\":23,\"Msg\":\"r1\"}");
+            Do("server {\"Cmd\":102,\"Msg\":\"1\"}");
+            Assert.True(SpinWait.SpinUntil(() => Queued(socket) == 2, 5000));
+            net.GetSocketConnection(23, new GetPKListRequestPacket { Msg = "r2" }, true, done, failed);
+            Assert.True(RunUntil(() => Logged("绑定成功") && Logged("Server Recive ===> r2"), 10), "packet after the reply lost");
+
+            Do("server {\"Cmd\":23,\"Msg\":\"s0\"}");
+            Assert.True(SpinWait.SpinUntil(() => Queued(socket) == 1, 5000));
+            net.GetSocketConnection(23, "{\"Cmd\":23,\"Msg\":\"s1\"}", done, failed);
+            Assert.True(RunUntil(() => Logged("Server Recive ===> s1"), 10), "no echo of the string request");
+            Do("server {\"Cmd\":23,\"Msg\":\"s2\"}");
+            Do("server {\"Cmd\":23,\"Msg\":\"s3\"}");
+            Assert.True(SpinWait.SpinUntil(() => Queued(socket) == 2, 5000));
+            Assert.True(RunUntil(() => Logged("Server Recive ===> s3"), 10), "string request took a later packet");
+
+            net.GetSocketConnection(23, new GetPKListRequestPacket { Msg = "r3" }, true, done, failed);
+            Assert.True(RunUntil(() => got.Count == 3, 10), "reply read by the receive loop not handed to the request");
+            Do("server {\"Cmd\":102,\"Msg\":\"1\"}");
+            Assert.True(RunUntil(() => CountLogged("绑定成功") == 2, 10), "receive loop stopped");
+            Assert.Equal(new[] { "r1", "s0", "r3" }, got);
+        }
+        finally
+        {
+            NetworkSetting.mServerUrl = serverUrl;
+        }
     }
 
     const string Unsent = "未发送 ===> {\"Msg\":\"\",\"Cmd\":100}";
