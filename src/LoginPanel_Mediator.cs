@@ -121,6 +121,7 @@ public class LoginPanel_Mediator : Mediator
             Sprite temp = Sprite.Create(tt, new Rect(0, 0, tt.width, tt.height), new Vector2(0.5f, 0.5f));
             loginPanel_View.ShowQRCode(temp);
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -135,9 +136,12 @@ public class LoginPanel_Mediator : Mediator
         {
             loginStates = um[i].state;
             string[] shopmessage = um[i].shop_name.Split(',');
-            SC_Global.userShopName = shopmessage[0];
-            SC_Global.userShopID = shopmessage[1];
-            SC_Global.currentBiSai = shopmessage[2];
+            if (shopmessage.Length >= 3)
+            {
+                SC_Global.userShopName = shopmessage[0];
+                SC_Global.userShopID = shopmessage[1];
+                SC_Global.currentBiSai = shopmessage[2];
+            }
         }
         if (loginStates == 1)
         {

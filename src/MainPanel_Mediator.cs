@@ -179,7 +179,7 @@ public class MainPanel_Mediator : Mediator {
                 } else {
                     Debug.LogWarning("超过六名车手存在");
                 }
-                if (playerInfos.Count <= 6) {
+                if (playerInfos.ContainsKey(tempArr[i].id)) {
                     mainPanel_View.OnShowUserUseTrack(tempArr[i].name, tempArr[i].head_img, handIDToRank[tempArr[i].shoubing], tempArr[i].shoubing);
                 }
 

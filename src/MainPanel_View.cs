@@ -262,6 +262,7 @@ public class MainPanel_View : View
                 dispatcher.Dispatch(IocMediator_Event.OnGetHeadRefreshRank);
             }
         }
+        www.Dispose();
     }
 
     /// <summary>

@@ -18,6 +18,9 @@ public class SC_SpeechTools : MonoBehaviour
 
     private bool _startPlaying;
 
+    //合成中，结果返回前不再取下一条
+    private bool _synthesizing;
+
 
     void Awake()
     {
@@ -52,11 +55,13 @@ public class SC_SpeechTools : MonoBehaviour
 
     void playSpeech()
     {
-        if (!_startPlaying && !_audioSource.isPlaying && SpeechQueue.Count > 0)
+        if (!_synthesizing && !_startPlaying && !_audioSource.isPlaying && SpeechQueue.Count > 0)
         {
             string resSpeech = SpeechQueue.Dequeue().ToString();
+            _synthesizing = true;
             StartCoroutine(_asr.Synthesis(resSpeech, (s) =>
             {
+                _synthesizing = false;
                 if (s.Success)
                 {
                     _audioSource.clip = s.clip;

@@ -68,7 +68,7 @@ public class ShopTests : SceneTest
         Assert.True(HeartBeatTools._instance.isStart);
     }
 
-    // Bind result: 0 shows the fail tip and stays; 1 shows the main panel with shop and season, and asks for the boards.
+    // Bind result: 0 shows the fail tip and stays, also when it carries no shop name; 1 shows the main panel with shop and season, and asks for the boards.
     [Fact]
     public void BindShowsMainPanelAndRequestsBoards()
     {
@@ -77,6 +77,9 @@ public class ShopTests : SceneTest
         Assert.True(RunUntil(() => Logged("绑定失败"), 30));
         Assert.True(RunUntil(() => Obj("LoginPanel/2").transform.localScale.x > 0.9f, 2), "fail tip not shown");
         Assert.Equal(Obj("LoginPanel"), Aries_ChangeScene._instance.currentScene);
+        Assert.True(RunUntil(() => Obj("LoginPanel/2").transform.localScale.x < 0.1f, 3), "fail tip not closed");
+        Server(102, "[{\"shop_name\":\"\",\"state\":0}]");
+        Assert.True(RunUntil(() => CountLogged("绑定失败") == 2 && Obj("LoginPanel/2").transform.localScale.x > 0.9f, 30), "fail tip not shown without a shop name");
 
         Server(102, "[{\"shop_name\":\"Shop A,12,Season 1\",\"state\":1}]");
         Assert.True(RunUntil(() => Aries_ChangeScene._instance.currentScene == Obj("MainPanel"), 30));
