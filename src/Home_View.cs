@@ -1269,6 +1269,9 @@ public class Home_View : View
 
     public void CompositeMove(GameObject targetObj, GameObject moveObj,int level)
     {
+        if (isStartComposite)
+            return;
+        isStartComposite = true;
         moveObj.transform.SetAsLastSibling();
 
         moveObj.transform.GetChild(0).DOMove(targetObj.transform.position, 0.3f).OnComplete(() =>
@@ -1285,12 +1288,8 @@ public class Home_View : View
                 Destroy(targetObj.transform.GetChild(0).gameObject);
                 Destroy(moveObj.transform.GetChild(0).gameObject);
 
-                if (!isStartComposite)
-                {
-                    isStartComposite = true;
-                    GameObject p = Instantiate(Resources.Load("Perfabs/player" + (level + 1))) as GameObject;
-                    p.transform.SetParent(targetObj.transform, false);
-                }
+                GameObject p = Instantiate(Resources.Load("Perfabs/player" + (level + 1))) as GameObject;
+                p.transform.SetParent(targetObj.transform, false);
 
                 StartCoroutine(AutoCompoositeNext());
             });
@@ -1618,7 +1617,7 @@ public class Home_View : View
     {
         if (durationTime > 0)
         {
-            durationTime -= 0.017f;
+            durationTime -= Time.deltaTime;
             if (durationTime <= 0)
             {
                 Debug.Log("加速结束");
@@ -1679,7 +1678,7 @@ public class Home_View : View
                         {
                             for (int j = 0; j < UFOParentTrans.transform.childCount; j++)
                             {
-                                Destroy(UFOParentTrans.transform.GetChild(0).gameObject);
+                                Destroy(UFOParentTrans.transform.GetChild(j).gameObject);
                             }
                         }
                     }

@@ -21,9 +21,10 @@ public class SC_ETVB_BattleController : strange.extensions.mediation.impl.View
             {
                 if (this.gameObject.transform.GetChild(i).name.Contains("player"))
                 {
-                    // StartShoot is called once for each matching child, and each call schedules
-                    // its own repeat of OnShoot.
+                    // StartShoot is called once, for the first matching child: one repeat of OnShoot
+                    // fires for every player child.
                     StartShoot();
+                    break;
                 }
             }
         }

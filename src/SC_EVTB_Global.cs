@@ -352,11 +352,11 @@ public class SC_EVTB_Global
         set
         {
             string names = "";
-            // The setter writes out the shared fortCost dictionary, looking up keys 1 through
+            // The setter writes out the assigned dictionary, looking up keys 1 through
             // Count. The keys must run without gaps from 1, or the lookup throws.
-            for (int i = 1; i <= fortCost.Count; i++)
+            for (int i = 1; i <= value.Count; i++)
             {
-                names += i + "," + fortCost[i] + ".";
+                names += i + "," + value[i] + ".";
             }
             PlayerPrefs.SetString(FortBuyCost, names);
         }

@@ -51,7 +51,7 @@ public class SC_EVTB_SmallGiftController : View
     }
     private void ShowGift()
     {
-        GameObject itemPrefab = Instantiate(Resources.Load("Perfabs/player" + SC_EVTB_Global.fortHomeBuyLevel)) as GameObject;
+        GameObject itemPrefab = Instantiate(Resources.Load("Perfabs/player" + (SC_EVTB_Global.fortHomeBuyLevel > 3 ? SC_EVTB_Global.fortHomeBuyLevel - 2 : SC_EVTB_Global.fortHomeBuyLevel))) as GameObject;
         itemPrefab.transform.SetParent(this.gameObject.transform.parent, false);
 
         if (SC_EVTB_Global.autoComposite == 1)

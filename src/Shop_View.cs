@@ -316,9 +316,11 @@ public class Shop_View : strange.extensions.mediation.impl.View
         int coinpay = SC_EVTB_Global.disCountLevel * 20 + 5;
         if(SC_EVTB_Global.playerStar >= coinpay)
         {
-            SC_EVTB_Global.playerStar = SC_EVTB_Global.playerStar - coinpay;
             if(SC_EVTB_Global.disCountLevel < 10)
-            SC_EVTB_Global.disCountLevel++;
+            {
+                SC_EVTB_Global.playerStar = SC_EVTB_Global.playerStar - coinpay;
+                SC_EVTB_Global.disCountLevel++;
+            }
             UpdatePrivilege();
             dispatcher.Dispatch(IOCMediator_ETVB_EVENT.UpgradeHomeUICoin);
             playerStarText.text = ""+SC_EVTB_Global.playerStar;
@@ -335,9 +337,11 @@ public class Shop_View : strange.extensions.mediation.impl.View
          int coinpay = SC_EVTB_Global.strengethenLevel * 20 + 5;
         if(SC_EVTB_Global.playerStar >= coinpay)
         {
-            SC_EVTB_Global.playerStar = SC_EVTB_Global.playerStar - coinpay;
             if(SC_EVTB_Global.strengethenLevel < 10)
-            SC_EVTB_Global.strengethenLevel++;
+            {
+                SC_EVTB_Global.playerStar = SC_EVTB_Global.playerStar - coinpay;
+                SC_EVTB_Global.strengethenLevel++;
+            }
             UpdatePrivilege();
             dispatcher.Dispatch(IOCMediator_ETVB_EVENT.UpgradeHomeUICoin);
             playerStarText.text = ""+SC_EVTB_Global.playerStar;

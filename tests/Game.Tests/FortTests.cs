@@ -35,13 +35,15 @@ public abstract class FortTest : SceneTest
 
     protected bool Toasted(string msg) => Logged("makeText(currentActivity, \"" + msg + "\"");
 
-    // A launch after the first: no tutorial, `offlineSeconds` away, today's award taken unless told.
-    protected void OpenLater(int offlineSeconds = 0, bool awardTaken = true)
+    // A launch after the first: no tutorial, `offlineSeconds` away, today's award taken unless told;
+    // `built` runs on the built scene before its first frame.
+    protected void OpenLater(int offlineSeconds = 0, bool awardTaken = true, Action built = null)
     {
         SC_EVTB_Global.firstGame = 1;
         SC_EVTB_Global.offlineReward = (int)Home_View.ConvertDateTimeInt(DateTime.Now) - offlineSeconds;
         if (awardTaken) PlayerPrefs.SetString("dayGetAwardTimesDay", DateTime.Now.ToString());
         Open("fort");
+        built?.Invoke();
         Run(0.2f);
     }
 
@@ -167,16 +169,18 @@ public class FortTests : FortTest
         Assert.Equal(1, SC_EVTB_Global.BottonFort1);
     }
 
-    // Turrets fire bullets of their level; the speed double halves the interval.
+    // Turrets fire bullets of their level (one shot each per tick, two in one slot too); the speed double halves the interval.
     [Fact]
     public void Turrets_FireBulletsOfTheirLevelAndSpeedDoubleHalvesInterval()
     {
         SC_EVTB_Global.TopFort0 = 3;
         SC_EVTB_Global.playerStar = 10;
-        OpenLater();
+        OpenLater(built: () => { for (int i = 0; i < 2; i++) GameObject.Instantiate(Resources.Load("Perfabs/player2") as GameObject).transform.SetParent(Obj(Top(1)).transform, false); });
         Transform top = Obj(Top(0)).transform;
         Func<int> bullets = () => Enumerable.Range(0, top.childCount).Count(i => top.GetChild(i).name == "Battle3(Clone)");
         Assert.Equal(1, bullets());
+        Transform two = Obj(Top(1)).transform;
+        Assert.Equal(2, Enumerable.Range(0, two.childCount).Count(i => two.GetChild(i).name == "Battle2(Clone)"));
         Assert.Equal(1777f, Obj(Bullet(0, 3)).GetComponent<Rigidbody2D>().velocity.y);
         int before = bullets();
         Run(1.8f);
@@ -349,6 +353,12 @@ public class FortTests : FortTest
         Assert.True(Toasted("星星不足"));
         Assert.Equal(1, SC_EVTB_Global.strengethenLevel);
         Assert.Equal(7, SC_EVTB_Global.playerStar);
+        SC_EVTB_Global.disCountLevel = SC_EVTB_Global.strengethenLevel = 10;
+        SC_EVTB_Global.playerStar = 300;
+        Do("ShopView OnDisCountBtnClick");
+        Do("ShopView OnStrengthenBtnClick");
+        Assert.Equal(300, SC_EVTB_Global.playerStar);
+        Assert.Equal(10, SC_EVTB_Global.disCountLevel);
 
         Do("ShopView OnShopPayButtonClick");
         Assert.True(Active("ShopView/PayPage"));
@@ -411,6 +421,13 @@ public class FortTests : FortTest
         Assert.Equal(22, SC_EVTB_Global.playerStar);
         Assert.True(Active("HomeView/DayRewardUI/Days/1"));
         Assert.Equal(2, PlayerPrefs.GetInt("currentDay"));
+
+        PlayerPrefs.SetInt("currentDay", 7);
+        PlayerPrefs.SetString("dayGetAwardTimesDay", DateTime.Now.AddDays(-1).ToString());
+        Do("HomeView OnDayAwardButtonClick");
+        Do("DailyAwardFrame OnGetAwardBtnClick");
+        Assert.Equal(27, SC_EVTB_Global.playerStar);
+        Assert.Equal(1, PlayerPrefs.GetInt("currentDay"));
     }
 
     // Gift, UFO and small gift: taps open their pop-ups, count for ads, the small gift becomes a fort.
@@ -434,8 +451,9 @@ public class FortTests : FortTest
         Do("HomeView OnCloseGiftUI");
         Assert.Equal(1f, Time.timeScale);
 
+        SC_EVTB_Global.fortHomeBuyLevel = 5;
         Run(60.5f);
-        Assert.Equal("player1(Clone)", FortIn(Bottom(1)));
+        Assert.Equal("player3(Clone)", FortIn(Bottom(1)));
         Assert.Equal("UFO(Clone)", Obj("HomeView/UFOParent").transform.GetChild(0).name);
         SC_EVTB_Global.AdsNumbers = 4;
         Do("HomeView/UFOParent/UFO(Clone) onClick");
@@ -499,6 +517,10 @@ public class FortTests : FortTest
         Do("ShopView OnVideoFreeFortReward " + Cell(9));
         Reward("8");
         Assert.Equal("player9(Clone)", FortIn(Bottom(4)));
+        SC_EVTB_Global.fortMaxLevel = 6;
+        Reward("6");
+        Assert.Equal("player1(Clone)", FortIn(Bottom(5)));
+        SC_EVTB_Global.fortMaxLevel = 9;
         Do("HomeView OnTriggerDestroyFort " + Bottom(9) + "/player4(Clone)");
         Reward("10");
         Run(0.1f);
@@ -509,6 +531,21 @@ public class FortTests : FortTest
         Assert.Equal("player5(Clone)", FortIn(Bottom(0)));
         Assert.Equal("0", PlayerPrefs.GetString("VideoState"));
         Assert.True(Toasted("获得奖励"));
+    }
+
+    // Auto merge: a fort bought while a merge runs is merged after it, and no fort is lost.
+    [Fact]
+    public void AutoComposite_BuyDuringMergeLosesNoFort()
+    {
+        SC_EVTB_Global.fortHomeBuyLevel = 2;
+        SC_EVTB_Global.BottonFort0 = 2;
+        SC_EVTB_Global.BottonFort1 = 1;
+        SC_EVTB_Global.BottonFort2 = 1;
+        OpenLater();
+        Reward("12");
+        Do("HomeView HomeBuyFort HomeView/0");
+        Run(3f);
+        Assert.Equal(new[] { "player3(Clone)", null, null, "player2(Clone)" }, Enumerable.Range(0, 4).Select(i => FortIn(Bottom(i))));
     }
 
     // Back key: once shows the hint (and cools down), twice saves the forts and quits.
