@@ -91,7 +91,7 @@ public class HomeBG_Mediator : Mediator
     {
         WWWForm form = new WWWForm();
         form.AddField("version", Application.version);
-        WWW www = new WWW(url, form);
+        using WWW www = new WWW(url, form);
         yield return www;
         if (www.error != null)
         {
@@ -128,8 +128,6 @@ public class HomeBG_Mediator : Mediator
                 Debug.Log("格式错误");
             }
         }
-
-        www.Dispose();
     }
 
     /// <summary>
@@ -185,7 +183,7 @@ public class HomeBG_Mediator : Mediator
     /// <returns></returns>
     private IEnumerator GetQRCode(string url)
     {
-        var www = new WWW(url);
+        using var www = new WWW(url);
         yield return www;
         if (www.isDone)
         {

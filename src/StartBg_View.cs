@@ -61,8 +61,9 @@ public class StartBg_View : strange.extensions.mediation.impl.View
     public GameObject readyGameBtn;
 
     private Tweener[] bgTweener = new Tweener[2];
+    private Tweener textTweener;
     private List<Tweener> startInItTweener = new List<Tweener>();
-    private Tweener[] bgPlayerCompleteTweener = new Tweener[13];
+    private Tweener[] bgPlayerCompleteTweener = new Tweener[22];
     private float second = 0;
     [HideInInspector]
     public bool isGameOver = false;
@@ -192,6 +193,7 @@ public class StartBg_View : strange.extensions.mediation.impl.View
             {
                 bgPlayerCompleteTweener[i].Pause();
             }
+            startInItTweener.Clear();
         }
 
         for (int i = 0; i < playerList.Count; i++)
@@ -311,7 +313,10 @@ public class StartBg_View : strange.extensions.mediation.impl.View
         countDownCotent.SetNativeSize();
         countDownTipsStart.transform.parent.gameObject.SetActive(true);
         readyGameBtn.SetActive(false);
+        bgTweener[0].Kill();
+        bgTweener[1].Kill();
         StartCountDownBGTween();
+        textTweener.Kill();
         StartCountDownTextTween();
 
     }
@@ -375,12 +380,12 @@ public class StartBg_View : strange.extensions.mediation.impl.View
 
     public void StartCountDownTextTween()
     {
-        DOTween.To(() => countDownTipsStart.color, x => countDownTipsStart.color = x, new Color(1, 1, 1, 0), 1).OnComplete(StartCountDownTextTweenBack);
+        textTweener = DOTween.To(() => countDownTipsStart.color, x => countDownTipsStart.color = x, new Color(1, 1, 1, 0), 1).OnComplete(StartCountDownTextTweenBack);
     }
 
     public void StartCountDownTextTweenBack()
     {
-        DOTween.To(() => countDownTipsStart.color, x => countDownTipsStart.color = x, new Color(1, 1, 1, 1), 1).OnComplete(StartCountDownTextTween);
+        textTweener = DOTween.To(() => countDownTipsStart.color, x => countDownTipsStart.color = x, new Color(1, 1, 1, 1), 1).OnComplete(StartCountDownTextTween);
     }
     #endregion
     #region 游戏中的计时
@@ -457,20 +462,20 @@ public class StartBg_View : strange.extensions.mediation.impl.View
     // 显示当前车辆结束进入油箱
     public void ShowCarLeaveOilView(int index)
     {
-        bgPlayerCompleteTweener[index].Pause();
         bgPlayerCompleteTweener[index + 6].Pause();
+        bgPlayerCompleteTweener[index + 14].Pause();
         playerList[index].transform.GetChild(4).GetChild(0).GetComponent<Image>().color = Color.white;
         Debug.Log("Car" + index + " TwneerObject To Pause --- Color To White ******************************");
     }
 
     public void ShowCarEnterOilViewDoTween(int index)
     {
-        bgPlayerCompleteTweener[index] = DOTween.To(() => playerList[index].transform.GetChild(4).GetChild(0).GetComponent<Image>().color, x => playerList[index].transform.GetChild(4).GetChild(0).GetComponent<Image>().color = x, new Color(1, 1, 1, 0), 0.6f).OnComplete(() => ShowCarEnterOilViewDoTweenBack(index));
+        bgPlayerCompleteTweener[index + 6] = DOTween.To(() => playerList[index].transform.GetChild(4).GetChild(0).GetComponent<Image>().color, x => playerList[index].transform.GetChild(4).GetChild(0).GetComponent<Image>().color = x, new Color(1, 1, 1, 0), 0.6f).OnComplete(() => ShowCarEnterOilViewDoTweenBack(index));
         Debug.Log("Car Into ... ... Car === " + index + " ===  Slider Color . A TO -------------------------");
     }
     public void ShowCarEnterOilViewDoTweenBack(int index)
     {
-        bgPlayerCompleteTweener[index + 6] = DOTween.To(() => playerList[index].transform.GetChild(4).GetChild(0).GetComponent<Image>().color, x => playerList[index].transform.GetChild(4).GetChild(0).GetComponent<Image>().color = x, new Color(1, 1, 1, 1), 0.6f).OnComplete(() => ShowCarEnterOilViewDoTween(index));
+        bgPlayerCompleteTweener[index + 14] = DOTween.To(() => playerList[index].transform.GetChild(4).GetChild(0).GetComponent<Image>().color, x => playerList[index].transform.GetChild(4).GetChild(0).GetComponent<Image>().color = x, new Color(1, 1, 1, 1), 0.6f).OnComplete(() => ShowCarEnterOilViewDoTween(index));
         Debug.Log("Car Into ... ... Car === " + index + " ===  Slider Color . A TO ++++++++++++++++++++++++++");
     }
 

@@ -87,7 +87,7 @@ public class WaitPlayerBG_View : View
     }
     IEnumerator GetHeadIcon(int index, string headicon, Image headimg)
     {
-        WWW www = new WWW("http://" + headicon);
+        using WWW www = new WWW("http://" + headicon);
         yield return www;
         if (www.isDone && www.error == null)
         {

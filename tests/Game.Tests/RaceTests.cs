@@ -251,6 +251,24 @@ public class RaceTests : SceneTest
         Assert.Equal("00:00:03.500", TextOf("StartBg/PlayerRankData/0/9"));
     }
 
+    // Pit blink: a car's oil bar blinks while it is in the pit and stays white once it leaves, the eighth car's
+    // too, and one that went in before a player's finish blink started.
+    [Fact]
+    public void PitBlinkStopsWhenTheCarLeaves()
+    {
+        Open("race");
+        Do("StartBg OnInItPlayerList 8");
+        Do("StartBg ShowCarEnterOilView 2");
+        Do("StartBg CurrentPlayerCompleteDOTween 0");
+        Do("StartBg ShowCarEnterOilView 7");
+        Run(0.3f);
+        Do("StartBg ShowCarLeaveOilView 2");
+        Run(0.6f);
+        Do("StartBg ShowCarLeaveOilView 7");
+        Assert.False(RunUntil(() => new[] { 2, 7 }.Any(i => Obj("StartBg/PlayerRankData/" + i + "/4/0").GetComponent<Image>().color.a < 0.99f), 2f));
+        Assert.False(Logged("tween stopped by an error"));
+    }
+
     // Speed, oil and brake settings reach the chosen cars (or all) through the track.
     [Fact]
     public void SpeedOilBrakeReachTheTrack()

@@ -62,6 +62,14 @@ namespace DG.Tweening
             return tween;
         }
 
+        public static void Kill(this Tween tween)
+        {
+            if (tween != null)
+            {
+                tween.killed = true;
+            }
+        }
+
         public static void Restart(this Tween tween)
         {
             if (tween != null)
