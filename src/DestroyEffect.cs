@@ -20,7 +20,7 @@ public class DestroyEffect : MonoBehaviour {
         coinsVec = new Vector3[CoinsNum];
         chipVec = new Vector3[transform.childCount - CoinsNum];
 
-        int num = Random.Range(0, chipColors.Length);
+        int colorIndex = Random.Range(0, chipColors.Length);
 
         for (int i = 0; i < CoinsNum; i++)
         {
@@ -33,7 +33,7 @@ public class DestroyEffect : MonoBehaviour {
             float scale = Random.Range(MinScale, MaxScale);
             transform.GetChild(i).localScale = new Vector3(scale, scale, 1f);
 
-            transform.GetChild(i).GetComponent<Image>().sprite = chipColors[num];
+            transform.GetChild(i).GetComponent<Image>().sprite = chipColors[colorIndex];
             transform.GetChild(i).localPosition = Vector3.zero;
         }
 
@@ -58,9 +58,9 @@ public class DestroyEffect : MonoBehaviour {
             isMove = false;
             for (int i = 0; i < CoinsNum; i++)
             {
-                float num = Random.Range(0.4f, 0.8f);
+                float duration = Random.Range(0.4f, 0.8f);
 
-                transform.GetChild(i).DOMove(target.position, num).OnComplete(()=>
+                transform.GetChild(i).DOMove(target.position, duration).OnComplete(()=>
                 {
                     Destroy(gameObject);
                 });

@@ -48,8 +48,8 @@ public class GameObjectPool
         }
 
         //创建新物体|添加到池链表尾部
-        GameObject obj1 = (GameObject)UnityEngine.Object.Instantiate(prefab);
-        goList.Add(obj1);
-        return obj1;
+        GameObject newObj = UnityEngine.Object.Instantiate(prefab);
+        goList.Add(newObj);
+        return newObj;
     }
 }

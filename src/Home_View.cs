@@ -273,8 +273,8 @@ public class Home_View : View
         Time.timeScale = 0;
         offlineRewardUI.SetActive(true);
         double timeInt = ConvertDateTimeInt(DateTime.Now);
-        int cha = (int)timeInt - SC_EVTB_Global.offlineReward;
-        offlineReward = (cha / 60) * 1000;
+        int offlineSeconds = (int)timeInt - SC_EVTB_Global.offlineReward;
+        offlineReward = (offlineSeconds / 60) * 1000;
         if (offlineReward > 0)
         {
             offlineMoneyText.text = "$" + offlineReward;
@@ -515,8 +515,8 @@ public class Home_View : View
         int currentFortLv = 0;
         if (currentDestroyFort.name.Contains("player"))
         {
-            string[] d = currentDestroyFort.name.Split('(');
-            currentFortLv = int.Parse(d[0].Substring("player".Length, d[0].Length - "player".Length));
+            string[] nameParts = currentDestroyFort.name.Split('(');
+            currentFortLv = int.Parse(nameParts[0].Substring("player".Length, nameParts[0].Length - "player".Length));
         }
         else
         {
@@ -549,17 +549,17 @@ public class Home_View : View
     public void CreateEnemy()
     {
         enemyList.Clear();
-        int createSpeed;
+        int enemyCount;
         if(SC_EVTB_Global.enemyState == SC_EVTB_Global.ENEMYSTATE.Random)
         {
-            createSpeed = Random.Range(1, 5);
+            enemyCount = Random.Range(1, 5);
         }
         else
         {
-            createSpeed = EnemyInitTrans.Length;
+            enemyCount = EnemyInitTrans.Length;
         }
 
-        for (int i = 0; i < createSpeed; i++)
+        for (int i = 0; i < enemyCount; i++)
         {
             GameObject enemy = Instantiate(Resources.Load("Perfabs/EnemyNew")) as GameObject;
             enemy.transform.SetParent(EnemyParentTrans);
@@ -833,11 +833,10 @@ public class Home_View : View
                         }
                         SC_EVTB_Global.playerCoin -= cost;
                         playerCoinText.text = "$" + SC_EVTB_Global.playerCoin;
-                        int dicCountLevel = SC_EVTB_Global.fortHomeBuyLevel;
-                        int reduceCost = 100 * dicCountLevel * dicCountLevel + initCost;
-                        Dictionary<int, int> newCost = new Dictionary<int, int>();
-                        newCost = SC_EVTB_Global.fortBuyCost;
-                        newCost[dicCountLevel] = reduceCost;
+                        int boughtLevel = SC_EVTB_Global.fortHomeBuyLevel;
+                        int nextCost = 100 * boughtLevel * boughtLevel + initCost;
+                        Dictionary<int, int> newCost = SC_EVTB_Global.fortBuyCost;
+                        newCost[boughtLevel] = nextCost;
                         SC_EVTB_Global.fortBuyCost = newCost;
                         dispatcher.Dispatch(IOCMediator_ETVB_EVENT.UpdateCoins);
                         UpdateHomeBuyFort();
@@ -885,11 +884,10 @@ public class Home_View : View
                                 }
                                 SC_EVTB_Global.playerCoin -= cost;
                                 playerCoinText.text = "$" + SC_EVTB_Global.playerCoin;
-                                int dicCountLevel = int.Parse(cell.name);
-                                int reduceCost = 100 * dicCountLevel * dicCountLevel + initCost;
-                                Dictionary<int, int> newCost = new Dictionary<int, int>();
-                                newCost = SC_EVTB_Global.fortBuyCost;
-                                newCost[dicCountLevel] = reduceCost;
+                                int boughtLevel = int.Parse(cell.name);
+                                int nextCost = 100 * boughtLevel * boughtLevel + initCost;
+                                Dictionary<int, int> newCost = SC_EVTB_Global.fortBuyCost;
+                                newCost[boughtLevel] = nextCost;
                                 SC_EVTB_Global.fortBuyCost = newCost;
                                 dispatcher.Dispatch(IOCMediator_ETVB_EVENT.UpdateCoins);
                                 UpdateHomeBuyFort();
@@ -1247,14 +1245,14 @@ public class Home_View : View
         {
             if (fortObj[i].transform.childCount > 0 && !fortObj[i].transform.GetChild(0).gameObject.CompareTag("Gift"))
             {
-                string[] d = fortObj[i].transform.GetChild(0).name.Split('(');
-                currentFileName = d[0].Substring("player".Length, d[0].Length - "player".Length);
+                string[] nameParts = fortObj[i].transform.GetChild(0).name.Split('(');
+                currentFileName = nameParts[0].Substring("player".Length, nameParts[0].Length - "player".Length);
                 for (int j = 0; j < fortObj.Length; j++)
                 {
                     if (fortObj[j].transform.childCount > 0 && !fortObj[j].transform.GetChild(0).gameObject.CompareTag("Gift") && j != i)
                     {
-                        string[] c = fortObj[j].transform.GetChild(0).name.Split('(');
-                        compareFileName = c[0].Substring("player".Length, c[0].Length - "player".Length);
+                        string[] compareNameParts = fortObj[j].transform.GetChild(0).name.Split('(');
+                        compareFileName = compareNameParts[0].Substring("player".Length, compareNameParts[0].Length - "player".Length);
 
                         if (compareFileName == currentFileName)
                         {
@@ -1731,8 +1729,8 @@ public class Home_View : View
         {
             if (fortObj[i].transform.childCount > 0 && !fortObj[i].transform.GetChild(0).gameObject.CompareTag("Gift"))
             {
-                string[] d = fortObj[i].transform.GetChild(0).name.Split('(');
-                string fileName = d[0].Substring("player".Length, d[0].Length - "player".Length);
+                string[] nameParts = fortObj[i].transform.GetChild(0).name.Split('(');
+                string fileName = nameParts[0].Substring("player".Length, nameParts[0].Length - "player".Length);
                 switch (i)
                 {
                     case 0:
@@ -1817,8 +1815,8 @@ public class Home_View : View
                 {
                     if (TopfortObj[j].transform.GetChild(k).name.Contains("player"))
                     {
-                        string[] d = TopfortObj[j].transform.GetChild(k).name.Split('(');
-                        string fileName = d[0].Substring("player".Length, d[0].Length - "player".Length);
+                        string[] nameParts = TopfortObj[j].transform.GetChild(k).name.Split('(');
+                        string fileName = nameParts[0].Substring("player".Length, nameParts[0].Length - "player".Length);
                         switch (j)
                         {
                             case 0:
@@ -1911,13 +1909,11 @@ public class Home_View : View
     }
 
     //int类型转换为时间戳
-    public static DateTime ConvertIntDateTime(double d)
+    public static DateTime ConvertIntDateTime(double timestamp)
     {
-        DateTime time = DateTime.MinValue;
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0));
         Debug.Log(startTime);
-        time = startTime.AddSeconds(d);
-        return time;
+        return startTime.AddSeconds(timestamp);
 
     }
     //时间戳int类型

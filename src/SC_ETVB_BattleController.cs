@@ -43,16 +43,16 @@ public class SC_ETVB_BattleController : strange.extensions.mediation.impl.View
                     string[] split = this.gameObject.transform.GetChild(i).name.Split('(');
                     // The level is the text between "player" and the first '('. For example,
                     // "player12(Clone)" splits to "player12", which gives "12".
-                    string p_value = split[0].Substring("player".Length, split[0].Length - "player".Length);
+                    string levelText = split[0].Substring("player".Length, split[0].Length - "player".Length);
                     if (SC_EVTB_Global.speedDouble == 1)
                     {
                         // Doubled speed halves the interval. At level 12 this is (1 - 0.204) * 0.5
                         // = 0.398 s, compared with 0.796 s at normal speed.
-                        spacing = (1 - 0.017f * int.Parse(p_value)) * 0.5f;
+                        spacing = (1 - 0.017f * int.Parse(levelText)) * 0.5f;
                     }
                     else
                     {
-                        spacing = (1 - 0.017f * int.Parse(p_value));
+                        spacing = (1 - 0.017f * int.Parse(levelText));
                     }
                 }
             }
@@ -79,10 +79,10 @@ public class SC_ETVB_BattleController : strange.extensions.mediation.impl.View
                     audioManager.Play("Shoot");
                 }
                 string[] split = this.gameObject.transform.GetChild(i).name.Split('(');
-                string p_value = split[0].Substring("player".Length, split[0].Length - "player".Length);
+                string levelText = split[0].Substring("player".Length, split[0].Length - "player".Length);
                 // The prefab path is built from the same level text, so a level-12 turret loads
                 // "Perfabs/Battle12".
-                GameObject battle = Instantiate(Resources.Load("Perfabs/Battle" + p_value)) as GameObject;
+                GameObject battle = Instantiate(Resources.Load("Perfabs/Battle" + levelText)) as GameObject;
                 // The false argument keeps the prefab's local layout, so the bullet starts at the
                 // turret's origin and is then raised 10 units.
                 battle.transform.SetParent(this.gameObject.transform.GetChild(i), false);

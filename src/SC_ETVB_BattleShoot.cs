@@ -11,10 +11,10 @@ public class SC_ETVB_BattleShoot : MonoBehaviour
     private void Start()
     {
         string[] split = this.transform.name.Split('(');
-        string p_value = split[0].Substring("battle".Length, split[0].Length - "battle".Length);
+        string levelText = split[0].Substring("battle".Length, split[0].Length - "battle".Length);
         // The force is 1300 plus ln(level) × 434.46. Level 1 gives 1300 and level 10 gives about
         // 2300.
-        float log = Mathf.Log(float.Parse(p_value)) * 434.46f;
+        float log = Mathf.Log(float.Parse(levelText)) * 434.46f;
         speed = 1300 + (int)log;
         this.gameObject.GetComponent<Rigidbody2D>().AddForce(transform.up * speed, ForceMode2D.Impulse);
         // The force is applied first, then the bullet is reparented to its grandparent, which is
@@ -25,7 +25,7 @@ public class SC_ETVB_BattleShoot : MonoBehaviour
     {
         // Only an exact zero or the smallest positive or negative float matches, so a slow bullet
         // with any other velocity keeps flying.
-        if (this.gameObject.GetComponent<Rigidbody2D>().velocity.y == 0 || this.gameObject.GetComponent<Rigidbody2D>().velocity.y == float.Epsilon || this.gameObject.GetComponent<Rigidbody2D>().velocity.y == -1.401298E-45f)
+        if (this.gameObject.GetComponent<Rigidbody2D>().velocity.y == 0 || this.gameObject.GetComponent<Rigidbody2D>().velocity.y == float.Epsilon || this.gameObject.GetComponent<Rigidbody2D>().velocity.y == -float.Epsilon)
         {
             Debug.Log("你太慢了 去死吧");
             Destroy(this.gameObject);

@@ -10,12 +10,12 @@ public class SC_ETVB_UGUIBoxCollider : MonoBehaviour
 
     private BoxCollider2D  boxCollider2D;
     /// <summary>
-    /// This field hides the inherited gameObject property and holds the RectTransform.
+    /// This field holds the RectTransform.
     /// </summary>
-    private RectTransform gameObject;
+    private RectTransform rectTransform;
     private void Start()
     {
-        gameObject = this.GetComponent<RectTransform>();
+        rectTransform = this.GetComponent<RectTransform>();
         boxCollider2D = this.GetComponent<BoxCollider2D>();
     }
     //Try at every frame
@@ -31,8 +31,8 @@ public class SC_ETVB_UGUIBoxCollider : MonoBehaviour
         {
             // rect.center is measured from the pivot, which is the same frame the collider offset
             // uses.
-            boxCollider2D.offset = gameObject.rect.center;
-            boxCollider2D.size = new Vector2(gameObject.rect.width, gameObject.rect.height);
+            boxCollider2D.offset = rectTransform.rect.center;
+            boxCollider2D.size = new Vector2(rectTransform.rect.width, rectTransform.rect.height);
         }
     }
 }

@@ -320,14 +320,14 @@ public class SC_EVTB_Global
                     // 750 and level 10 costs 60750.
                     fortCost.Add(i, 750 * (i - 1) * (i - 1));
                 }
-                string names1 = "";
+                string costText = "";
                 for (int i = 1; i <= fortCost.Count; i++)
                 {
                     // Entries are stored as "key,value." in sequence, for example
                     // "1,100.2,750.3,3000.".
-                    names1 += i + "," + fortCost[i] + ".";
+                    costText += i + "," + fortCost[i] + ".";
                 }
-                PlayerPrefs.SetString(FortBuyCost, names1);
+                PlayerPrefs.SetString(FortBuyCost, costText);
                 return fortCost;
             }
             else
@@ -335,14 +335,14 @@ public class SC_EVTB_Global
                 fortCost.Clear();
                 // Splitting on '.' leaves an empty last entry, which the check below skips.
                 // int.Parse throws on malformed text, and Add throws on a repeated key.
-                string[] name1 = PlayerPrefs.GetString(FortBuyCost, "0").Split('.');
-                for (int i = 0; i < name1.Length; i++)
+                string[] entries = PlayerPrefs.GetString(FortBuyCost, "0").Split('.');
+                for (int i = 0; i < entries.Length; i++)
                 {
-                    if (name1[i] != "")
+                    if (entries[i] != "")
                     {
-                        string[] name2 = name1[i].Split(',');
-                        int key = int.Parse(name2[0]);
-                        int value = int.Parse(name2[1]);
+                        string[] pair = entries[i].Split(',');
+                        int key = int.Parse(pair[0]);
+                        int value = int.Parse(pair[1]);
                         fortCost.Add(key, value);
                     }
                 }
@@ -351,14 +351,14 @@ public class SC_EVTB_Global
         }
         set
         {
-            string names = "";
+            string costText = "";
             // The setter writes out the assigned dictionary, looking up keys 1 through
             // Count. The keys must run without gaps from 1, or the lookup throws.
             for (int i = 1; i <= value.Count; i++)
             {
-                names += i + "," + value[i] + ".";
+                costText += i + "," + value[i] + ".";
             }
-            PlayerPrefs.SetString(FortBuyCost, names);
+            PlayerPrefs.SetString(FortBuyCost, costText);
         }
     }
 

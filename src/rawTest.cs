@@ -159,24 +159,24 @@ public class rawTest : View
     /// </summary>
     void DoubleEnemy()
     {
-        GameObject effect = Instantiate(Resources.Load("Perfabs/EnemyNew")) as GameObject;
-        effect.transform.SetParent(gameObject.transform.parent);
-        effect.transform.localPosition = gameObject.transform.localPosition;
-        effect.transform.GetComponentInChildren<Text>().text = ((currentNum*0.8)).ToString("0");
-        SC_EVTB_Global.enemys2.Add(effect);
-        int rand1 = UnityEngine.Random.Range(0, enemySkins.Length);
-        effect.transform.GetComponent<Image>().sprite = enemySkins[rand1];
-        effect.transform.GetChild(0).GetComponent<Image>().sprite = enemyBody[rand1];
-        effect.transform.GetChild(2).GetComponent<Image>().sprite = enemyHead[rand1];
-        GameObject effect2 = Instantiate(Resources.Load("Perfabs/EnemyNew")) as GameObject;
-        effect2.transform.SetParent(gameObject.transform.parent);
-        effect2.transform.localPosition = gameObject.transform.localPosition;
-        effect2.transform.GetComponentInChildren<Text>().text = ((currentNum * 0.8)).ToString("0");
-        SC_EVTB_Global.enemys2.Add(effect2);
-        int rand2 = UnityEngine.Random.Range(0, enemySkins.Length);
-        effect2.transform.GetComponent<Image>().sprite = enemySkins[rand2];
-        effect2.transform.GetChild(0).GetComponent<Image>().sprite = enemyBody[rand2];
-        effect2.transform.GetChild(2).GetComponent<Image>().sprite = enemyHead[rand2];
+        GameObject copy1 = Instantiate(Resources.Load("Perfabs/EnemyNew")) as GameObject;
+        copy1.transform.SetParent(gameObject.transform.parent);
+        copy1.transform.localPosition = gameObject.transform.localPosition;
+        copy1.transform.GetComponentInChildren<Text>().text = ((currentNum*0.8)).ToString("0");
+        SC_EVTB_Global.enemys2.Add(copy1);
+        int skin1 = UnityEngine.Random.Range(0, enemySkins.Length);
+        copy1.transform.GetComponent<Image>().sprite = enemySkins[skin1];
+        copy1.transform.GetChild(0).GetComponent<Image>().sprite = enemyBody[skin1];
+        copy1.transform.GetChild(2).GetComponent<Image>().sprite = enemyHead[skin1];
+        GameObject copy2 = Instantiate(Resources.Load("Perfabs/EnemyNew")) as GameObject;
+        copy2.transform.SetParent(gameObject.transform.parent);
+        copy2.transform.localPosition = gameObject.transform.localPosition;
+        copy2.transform.GetComponentInChildren<Text>().text = ((currentNum * 0.8)).ToString("0");
+        SC_EVTB_Global.enemys2.Add(copy2);
+        int skin2 = UnityEngine.Random.Range(0, enemySkins.Length);
+        copy2.transform.GetComponent<Image>().sprite = enemySkins[skin2];
+        copy2.transform.GetChild(0).GetComponent<Image>().sprite = enemyBody[skin2];
+        copy2.transform.GetChild(2).GetComponent<Image>().sprite = enemyHead[skin2];
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
@@ -193,9 +193,9 @@ public class rawTest : View
             // loop runs.
             for(int i = 0; i < gameObject.transform.parent.childCount; i++)
             {
-                int num = int.Parse(gameObject.transform.parent.GetChild(i).GetComponentInChildren<Text>().text);
+                int siblingNum = int.Parse(gameObject.transform.parent.GetChild(i).GetComponentInChildren<Text>().text);
                 // Each sibling's current number counts double: siblings showing 10 and 15 bank 50.
-                keepCoin = keepCoin+(num*2);
+                keepCoin = keepCoin+(siblingNum*2);
                 Destroy(gameObject.transform.parent.GetChild(i).gameObject);
             }
             dispatcher.Dispatch(IOCMediator_ETVB_EVENT.SaveMoneyPig,(int)keepCoin);
