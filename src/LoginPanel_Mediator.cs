@@ -117,9 +117,8 @@ public class LoginPanel_Mediator : Mediator
         yield return www;
         if (www.isDone && www.error == null)
         {
-            Texture2D tt = www.texture;
-            Sprite temp = Sprite.Create(tt, new Rect(0, 0, tt.width, tt.height), new Vector2(0.5f, 0.5f));
-            loginPanel_View.ShowQRCode(temp);
+            Texture2D texture = www.texture;
+            loginPanel_View.ShowQRCode(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f)));
         }
         www.Dispose();
     }
@@ -130,12 +129,11 @@ public class LoginPanel_Mediator : Mediator
     /// <param name="evt"></param>
     public void OnBindUserReturnSuccessInfo(IEvent evt)
     {
-        string message = (string)evt.data;
-        UserMessage[] um = JsonMapper.ToObject<UserMessage[]>((string)evt.data);
-        for (int i = 0; i < um.Length; i++)
+        UserMessage[] userMessages = JsonMapper.ToObject<UserMessage[]>((string)evt.data);
+        for (int i = 0; i < userMessages.Length; i++)
         {
-            loginStates = um[i].state;
-            string[] shopmessage = um[i].shop_name.Split(',');
+            loginStates = userMessages[i].state;
+            string[] shopmessage = userMessages[i].shop_name.Split(',');
             if (shopmessage.Length >= 3)
             {
                 SC_Global.userShopName = shopmessage[0];
@@ -158,9 +156,9 @@ public class LoginPanel_Mediator : Mediator
 
     public void OnGetRankIsRefreshRequest()
     {
-        GetFirstPlayerRefreshStatePacket p = new GetFirstPlayerRefreshStatePacket();
-        p.Msg = "";
-        BaseController.GetInstance().SendMsg(p);
+        GetFirstPlayerRefreshStatePacket packet = new GetFirstPlayerRefreshStatePacket();
+        packet.Msg = "";
+        BaseController.GetInstance().SendMsg(packet);
     }
 
     /// <summary>
@@ -168,9 +166,9 @@ public class LoginPanel_Mediator : Mediator
     /// </summary>
     public void OnGetRankInfoRequest()
     {
-        GetShopRankRequestPacket e = new GetShopRankRequestPacket();
-        e.Msg = SC_Global.userShopID;
-        BaseController.GetInstance().SendMsg(e);
+        GetShopRankRequestPacket shopPacket = new GetShopRankRequestPacket();
+        shopPacket.Msg = SC_Global.userShopID;
+        BaseController.GetInstance().SendMsg(shopPacket);
         GetNationalRankRequestPacket nationalpacket = new GetNationalRankRequestPacket();
         nationalpacket.Msg = "";
         BaseController.GetInstance().SendMsg(nationalpacket);

@@ -102,8 +102,6 @@ public class MainPanel_Mediator : Mediator {
 
     public void OnSearchDevice(IEvent evt) {
 
-        var temp = Application.platform;
-
         string bluetoothInfo = (string)evt.data;
         if (!bluetoothList.Contains(bluetoothInfo)) {
             bluetoothList.Add(bluetoothInfo);
@@ -151,36 +149,36 @@ public class MainPanel_Mediator : Mediator {
 
     public void OnUserUseTrackResponse(IEvent evt) {
 
-        PlayerInfo[] tempArr = JsonMapper.ToObject<PlayerInfo[]>(Regex.Unescape((string)evt.data));
-        for (int i = 0; i < tempArr.Length; i++) {
-            if (!playerInfos.ContainsKey(tempArr[i].id)) {
+        PlayerInfo[] players = JsonMapper.ToObject<PlayerInfo[]>(Regex.Unescape((string)evt.data));
+        for (int i = 0; i < players.Length; i++) {
+            if (!playerInfos.ContainsKey(players[i].id)) {
                 if (playerInfos.Count < 6) {
-                    playerInfos.Add(tempArr[i].id, tempArr[i]);
+                    playerInfos.Add(players[i].id, players[i]);
                     userData = new UserUseTrackDataModel();
-                    userData.playerID = tempArr[i].id;
-                    userData.playerName = tempArr[i].name;
-                    userData.playerHeadIconUrl = tempArr[i].head_img;
+                    userData.playerID = players[i].id;
+                    userData.playerName = players[i].name;
+                    userData.playerHeadIconUrl = players[i].head_img;
                     userData.playerHeadIconSprite = null;
-                    userData.playerHandleID = tempArr[i].shoubing;
+                    userData.playerHandleID = players[i].shoubing;
                     userData.isUseTrack = true;
                     userData.playerUseTrackTotalTime = 0;
                     userData.playerEachCirclelTime = new List<string>();
-                    playerBestTimeRank[tempArr[i].shoubing] = 10000000;
+                    playerBestTimeRank[players[i].shoubing] = 10000000;
 
-                    if (handIDToRank.ContainsKey(tempArr[i].shoubing)) {
-                        userData.playerRank = handIDToRank[tempArr[i].shoubing];
+                    if (handIDToRank.ContainsKey(players[i].shoubing)) {
+                        userData.playerRank = handIDToRank[players[i].shoubing];
                     }
 
-                    if (!SC_Global.users.ContainsKey(tempArr[i].shoubing)) {
-                        SC_Global.users.Add(tempArr[i].shoubing, userData);
+                    if (!SC_Global.users.ContainsKey(players[i].shoubing)) {
+                        SC_Global.users.Add(players[i].shoubing, userData);
                     }
 
 
                 } else {
                     Debug.LogWarning("超过六名车手存在");
                 }
-                if (playerInfos.ContainsKey(tempArr[i].id)) {
-                    mainPanel_View.OnShowUserUseTrack(tempArr[i].name, tempArr[i].head_img, handIDToRank[tempArr[i].shoubing], tempArr[i].shoubing);
+                if (playerInfos.ContainsKey(players[i].id)) {
+                    mainPanel_View.OnShowUserUseTrack(players[i].name, players[i].head_img, handIDToRank[players[i].shoubing], players[i].shoubing);
                 }
 
             } else {
@@ -239,23 +237,23 @@ public class MainPanel_Mediator : Mediator {
 
     public void OnShopOverHandIDResponse(IEvent evt) {
         string track = (string)evt.data;
-        string back = "";
+        string freeHandIDs = "";
 
         for (int j = 0; j < 6; j++) {
 
             if (!SC_Global.users.ContainsKey(j + 1)) {
                 if (j == 5) {
-                    back = back + (j + 1).ToString();
+                    freeHandIDs = freeHandIDs + (j + 1).ToString();
                 } else {
-                    back = back + (j + 1).ToString() + ",";
+                    freeHandIDs = freeHandIDs + (j + 1).ToString() + ",";
                 }
             }
         }
 
         SendShopOverHandIDRequestPacket packet = new SendShopOverHandIDRequestPacket();
-        packet.Msg = track + "_" + back;
+        packet.Msg = track + "_" + freeHandIDs;
         BaseController.GetInstance().SendMsg(packet);
-        Debug.LogWarning(track + "_" + back);
+        Debug.LogWarning(track + "_" + freeHandIDs);
     }
 
     public void OnReadTimeCallBack(IEvent evt) {
@@ -418,13 +416,13 @@ public class MainPanel_Mediator : Mediator {
                 if (SC_Global.users[j].playerHandleID == handid) {
                     SC_Global.users[j].playerRank = rank;
                     Debug.LogWarning("设置排名第:" + SC_Global.users[j].playerRank + "人，第" + j + "号手柄 姓名为:" + SC_Global.users[j].playerName + "的上机时间为：：");
-                    int currentUseTrackTotalTime = 0;
+                    int lastRingTime = 0;
                     if (SC_Global.users[j].playerEachCirclelTime.Count == 1) {
-                        currentUseTrackTotalTime = 0;
+                        lastRingTime = 0;
                     } else if (SC_Global.users[j].playerEachCirclelTime.Count > 1) {
-                        currentUseTrackTotalTime = Int32.Parse(SC_Global.users[j].playerEachCirclelTime[SC_Global.users[j].playerEachCirclelTime.Count - 1]) - Int32.Parse(SC_Global.users[j].playerEachCirclelTime[SC_Global.users[j].playerEachCirclelTime.Count - 2]);
+                        lastRingTime = Int32.Parse(SC_Global.users[j].playerEachCirclelTime[SC_Global.users[j].playerEachCirclelTime.Count - 1]) - Int32.Parse(SC_Global.users[j].playerEachCirclelTime[SC_Global.users[j].playerEachCirclelTime.Count - 2]);
                     }
-                    mainPanel_View.ShowCurrentPlayerRank(rank, SC_Global.users[j].playerName, SC_Global.users[j].playerHandleID, SC_Global.users[j].playerHeadIconSprite, SC_Global.users[j].playerBestTime, currentUseTrackTotalTime, SC_Global.users[j].playerUseTrackTotalTime);
+                    mainPanel_View.ShowCurrentPlayerRank(rank, SC_Global.users[j].playerName, SC_Global.users[j].playerHandleID, SC_Global.users[j].playerHeadIconSprite, SC_Global.users[j].playerBestTime, lastRingTime, SC_Global.users[j].playerUseTrackTotalTime);
                 }
             }
         }
@@ -443,7 +441,7 @@ public class MainPanel_Mediator : Mediator {
     }
 
     public int GetBestRingNum(List<int> eachCircleTime) {
-        int maxNum = 0;
+        int bestTime = 0;
         for (int i = 0; i < eachCircleTime.Count - 1; i++) {
 
             for (int j = eachCircleTime.Count - 1; j > i; j--) {
@@ -462,11 +460,11 @@ public class MainPanel_Mediator : Mediator {
 
         for (int j = 0; j < eachCircleTime.Count; j++) {
 
-            maxNum = eachCircleTime[eachCircleTime.Count - 1];
+            bestTime = eachCircleTime[eachCircleTime.Count - 1];
 
         }
 
-        return maxNum;
+        return bestTime;
 
     }
 
@@ -482,48 +480,48 @@ public class MainPanel_Mediator : Mediator {
 
     public void OnGetShopRankResponse(IEvent evt) {
         ShopRankClassify data = JsonMapper.ToObject<ShopRankClassify>((string)evt.data);
-        ShopRank[] tempArr = data.day;
-        for (int i = 0; i < tempArr.Length; i++) {
-            mainPanel_View.ShowShopRank(0, tempArr[i].rank, tempArr[i].name, tempArr[i].add_time, tempArr[i].best_time);
+        ShopRank[] dayRanks = data.day;
+        for (int i = 0; i < dayRanks.Length; i++) {
+            mainPanel_View.ShowShopRank(0, dayRanks[i].rank, dayRanks[i].name, dayRanks[i].add_time, dayRanks[i].best_time);
         }
 
-        ShopRank[] tempArr_1 = data.zhou;
-        for (int i = 0; i < tempArr_1.Length; i++) {
-            mainPanel_View.ShowShopRank(1, tempArr_1[i].rank, tempArr_1[i].name, tempArr_1[i].add_time, tempArr_1[i].best_time);
+        ShopRank[] weekRanks = data.zhou;
+        for (int i = 0; i < weekRanks.Length; i++) {
+            mainPanel_View.ShowShopRank(1, weekRanks[i].rank, weekRanks[i].name, weekRanks[i].add_time, weekRanks[i].best_time);
         }
 
-        ShopRank[] tempArr_2 = data.yue;
-        for (int i = 0; i < tempArr_2.Length; i++) {
-            mainPanel_View.ShowShopRank(2, tempArr_2[i].rank, tempArr_2[i].name, tempArr_2[i].add_time, tempArr_2[i].best_time);
+        ShopRank[] monthRanks = data.yue;
+        for (int i = 0; i < monthRanks.Length; i++) {
+            mainPanel_View.ShowShopRank(2, monthRanks[i].rank, monthRanks[i].name, monthRanks[i].add_time, monthRanks[i].best_time);
         }
 
-        ShopRank[] tempArr_3 = data.nian;
-        for (int i = 0; i < tempArr_3.Length; i++) {
-            mainPanel_View.ShowShopRank(3, tempArr_3[i].rank, tempArr_3[i].name, tempArr_3[i].add_time, tempArr_3[i].best_time);
+        ShopRank[] yearRanks = data.nian;
+        for (int i = 0; i < yearRanks.Length; i++) {
+            mainPanel_View.ShowShopRank(3, yearRanks[i].rank, yearRanks[i].name, yearRanks[i].add_time, yearRanks[i].best_time);
         }
 
     }
 
     public void OnGetNationalRankResponse(IEvent evt) {
         NationalRankClassify data = JsonMapper.ToObject<NationalRankClassify>((string)evt.data);
-        NationalRank[] tempArr = data.day;
-        for (int i = 0; i < tempArr.Length; i++) {
-            mainPanel_View.ShowNationalRank(0, tempArr[i].rank, tempArr[i].name, tempArr[i].best_time, tempArr[i].add_time, tempArr[i].team);
+        NationalRank[] dayRanks = data.day;
+        for (int i = 0; i < dayRanks.Length; i++) {
+            mainPanel_View.ShowNationalRank(0, dayRanks[i].rank, dayRanks[i].name, dayRanks[i].best_time, dayRanks[i].add_time, dayRanks[i].team);
         }
 
-        NationalRank[] tempArr_1 = data.zhou;
-        for (int i = 0; i < tempArr_1.Length; i++) {
-            mainPanel_View.ShowNationalRank(1, tempArr_1[i].rank, tempArr_1[i].name, tempArr_1[i].best_time, tempArr_1[i].add_time, tempArr_1[i].team);
+        NationalRank[] weekRanks = data.zhou;
+        for (int i = 0; i < weekRanks.Length; i++) {
+            mainPanel_View.ShowNationalRank(1, weekRanks[i].rank, weekRanks[i].name, weekRanks[i].best_time, weekRanks[i].add_time, weekRanks[i].team);
         }
 
-        NationalRank[] tempArr_2 = data.yue;
-        for (int i = 0; i < tempArr_2.Length; i++) {
-            mainPanel_View.ShowNationalRank(2, tempArr_2[i].rank, tempArr_2[i].name, tempArr_2[i].best_time, tempArr_2[i].add_time, tempArr_2[i].team);
+        NationalRank[] monthRanks = data.yue;
+        for (int i = 0; i < monthRanks.Length; i++) {
+            mainPanel_View.ShowNationalRank(2, monthRanks[i].rank, monthRanks[i].name, monthRanks[i].best_time, monthRanks[i].add_time, monthRanks[i].team);
         }
 
-        NationalRank[] tempArr_3 = data.nian;
-        for (int i = 0; i < tempArr_3.Length; i++) {
-            mainPanel_View.ShowNationalRank(3, tempArr_3[i].rank, tempArr_3[i].name, tempArr_3[i].best_time, tempArr_3[i].add_time, tempArr_3[i].team);
+        NationalRank[] yearRanks = data.nian;
+        for (int i = 0; i < yearRanks.Length; i++) {
+            mainPanel_View.ShowNationalRank(3, yearRanks[i].rank, yearRanks[i].name, yearRanks[i].best_time, yearRanks[i].add_time, yearRanks[i].team);
         }
 
     }
@@ -538,54 +536,54 @@ public class MainPanel_Mediator : Mediator {
         int rank = 0;
         int score = 0;
         string attime = "";
-        FirstPlayerCurrentRank[] tempArr = JsonMapper.ToObject<FirstPlayerCurrentRank[]>(tempStr);
+        FirstPlayerCurrentRank[] playerRanks = JsonMapper.ToObject<FirstPlayerCurrentRank[]>(tempStr);
 
-        for (int k = 0; k < tempArr.Length; k++) {
-            if (mainPanel_View.ShowFirstPlayerName() == tempArr[k].name) {
+        for (int k = 0; k < playerRanks.Length; k++) {
+            if (mainPanel_View.ShowFirstPlayerName() == playerRanks[k].name) {
 
                 for (int i = 0; i < 4; i++) {
 
                     if (i == 0) {
-                        rank = tempArr[k].d_rank_r;
-                        score = tempArr[k].d_best_time1_r;
-                        attime = tempArr[k].d_r_t;
+                        rank = playerRanks[k].d_rank_r;
+                        score = playerRanks[k].d_best_time1_r;
+                        attime = playerRanks[k].d_r_t;
                     } else if (i == 1) {
-                        rank = tempArr[k].d_rank_z;
-                        score = tempArr[k].d_best_time1_z;
-                        attime = tempArr[k].d_z_t;
+                        rank = playerRanks[k].d_rank_z;
+                        score = playerRanks[k].d_best_time1_z;
+                        attime = playerRanks[k].d_z_t;
                     } else if (i == 2) {
-                        rank = tempArr[k].d_rank_y;
-                        score = tempArr[k].d_best_time1_y;
-                        attime = tempArr[k].d_y_t;
+                        rank = playerRanks[k].d_rank_y;
+                        score = playerRanks[k].d_best_time1_y;
+                        attime = playerRanks[k].d_y_t;
                     } else if (i == 3) {
-                        rank = tempArr[k].d_rank_n;
-                        score = tempArr[k].d_best_time1_n;
-                        attime = tempArr[k].d_n_t;
+                        rank = playerRanks[k].d_rank_n;
+                        score = playerRanks[k].d_best_time1_n;
+                        attime = playerRanks[k].d_n_t;
                     }
-                    mainPanel_View.ShowFirstPlayerOnShopRank(i, rank, tempArr[k].name, score, attime);
+                    mainPanel_View.ShowFirstPlayerOnShopRank(i, rank, playerRanks[k].name, score, attime);
 
 
                 }
 
                 for (int j = 0; j < 4; j++) {
                     if (j == 0) {
-                        rank = tempArr[k].q_rank_r;
-                        score = tempArr[k].q_best_time1_r;
-                        attime = tempArr[k].q_r_t;
+                        rank = playerRanks[k].q_rank_r;
+                        score = playerRanks[k].q_best_time1_r;
+                        attime = playerRanks[k].q_r_t;
                     } else if (j == 1) {
-                        rank = tempArr[k].q_rank_z;
-                        score = tempArr[k].q_best_time1_z;
-                        attime = tempArr[k].q_z_t;
+                        rank = playerRanks[k].q_rank_z;
+                        score = playerRanks[k].q_best_time1_z;
+                        attime = playerRanks[k].q_z_t;
                     } else if (j == 2) {
-                        rank = tempArr[k].q_rank_y;
-                        score = tempArr[k].q_best_time1_y;
-                        attime = tempArr[k].q_y_t;
+                        rank = playerRanks[k].q_rank_y;
+                        score = playerRanks[k].q_best_time1_y;
+                        attime = playerRanks[k].q_y_t;
                     } else if (j == 3) {
-                        rank = tempArr[k].q_rank_n;
-                        score = tempArr[k].q_best_time1_n;
-                        attime = tempArr[k].q_n_t;
+                        rank = playerRanks[k].q_rank_n;
+                        score = playerRanks[k].q_best_time1_n;
+                        attime = playerRanks[k].q_n_t;
                     }
-                    mainPanel_View.ShowFirstPlayerOnNationalRank(j, rank, tempArr[k].name, score, tempArr[k].team, attime);
+                    mainPanel_View.ShowFirstPlayerOnNationalRank(j, rank, playerRanks[k].name, score, playerRanks[k].team, attime);
 
 
                 }
@@ -598,9 +596,9 @@ public class MainPanel_Mediator : Mediator {
     }
 
     public void OnGetPlayerIsRefreshRankResponse(IEvent evt) {
-        FirstPlayerCurrentRefreshRank[] tempArr = JsonMapper.ToObject<FirstPlayerCurrentRefreshRank[]>((string)evt.data);
-        for (int k = 0; k < tempArr.Length; k++) {
-            mainPanel_View.SpeechNotionalRefreshSound(Int32.Parse(tempArr[k].shuaxin));
+        FirstPlayerCurrentRefreshRank[] refreshRanks = JsonMapper.ToObject<FirstPlayerCurrentRefreshRank[]>((string)evt.data);
+        for (int k = 0; k < refreshRanks.Length; k++) {
+            mainPanel_View.SpeechNotionalRefreshSound(Int32.Parse(refreshRanks[k].shuaxin));
         }
     }
     #region 服务器数据

@@ -93,7 +93,7 @@ public class MainPanel_View : View
             {
                 //累计车手上机时间并显示
                 SC_Global.users[i].playerUseTrackTotalTime += Time.deltaTime;
-                playerList[(int)SC_Global.users[i].playerRank-1].transform.GetChild(4).GetChild(0).GetComponent<Text>().text = SC_TimeUtil._instance.GetSecondString((int)SC_Global.users[i].playerUseTrackTotalTime);
+                playerList[SC_Global.users[i].playerRank-1].transform.GetChild(4).GetChild(0).GetComponent<Text>().text = SC_TimeUtil._instance.GetSecondString((int)SC_Global.users[i].playerUseTrackTotalTime);
             }
         }
     }
