@@ -99,18 +99,18 @@ public class HomeBG_Mediator : Mediator
         }
         else
         {
-            byte[] buff1 = { 0xef, 0xbb, 0xbf };
+            byte[] utf8Bom = { 0xef, 0xbb, 0xbf };
             string data =
                 System.Text.Encoding.UTF8.GetString(www.bytes, 3,
-                    www.bytes.Length - buff1.Length);
+                    www.bytes.Length - utf8Bom.Length);
 
-            JsonData test11 = JsonMapper.ToObject(data);
-            string cmd = test11["Cmd"].ToString();
+            JsonData response = JsonMapper.ToObject(data);
+            string cmd = response["Cmd"].ToString();
             Debug.Log(cmd);
-            string msg = test11["Msg"].ToString();
+            string msg = response["Msg"].ToString();
             Debug.Log(msg);
-            JsonData test22 = JsonMapper.ToObject(msg);
-            homeBG_View.newApkUrl = test22["load_url"].ToString();
+            JsonData versionInfo = JsonMapper.ToObject(msg);
+            homeBG_View.newApkUrl = versionInfo["load_url"].ToString();
             Debug.Log(homeBG_View.newApkUrl);
             if (cmd == "0")
             {

@@ -62,17 +62,16 @@ public class RankingBG_Mediator : Mediator
     /// <returns></returns>
     public int GetBestRingList(List<string> currentEachCircleTime)
     {
-        List<int> ints = new List<int>();
+        List<int> ringTimes = new List<int>();
         for (int i = 0; i < currentEachCircleTime.Count; i++)
         {
             if (i + 1 < currentEachCircleTime.Count)
             {
-                ints.Add(int.Parse(currentEachCircleTime[i + 1]) - int.Parse(currentEachCircleTime[i]));
+                ringTimes.Add(int.Parse(currentEachCircleTime[i + 1]) - int.Parse(currentEachCircleTime[i]));
             }
         }
 
-        int bestTime = GetBestRingNum(ints);
-        return bestTime;
+        return GetBestRingNum(ringTimes);
     }
 
     /// <summary>

@@ -71,7 +71,7 @@ public class StartBg_View : strange.extensions.mediation.impl.View
     public bool isStartTime = false;
     private bool isTimeType;
     private bool isDownStartGame = false;
-    private float tempTimer = 0;
+    private float lastSyncedSecond = 0;
 
     [HideInInspector]
     public string[] carSound = new string[8] { "0", "0", "0", "0", "0", "0", "0", "0" };
@@ -115,17 +115,17 @@ public class StartBg_View : strange.extensions.mediation.impl.View
                     currentGameTotalTime.text = SC_TimeUtil._instance.GetSecondStringForHour(second);
                     if (Application.platform == RuntimePlatform.WindowsPlayer)
                     {
-                        if (tempTimer == 0)
+                        if (lastSyncedSecond == 0)
                         {
                             ConnectBluetoothTool._instance.SettingGameRule(gamerule.currentRuleType, second.ToString("0"));
-                            tempTimer = second;
+                            lastSyncedSecond = second;
                         }
                         else
                         {
-                            if (tempTimer - second >= 0.5f)
+                            if (lastSyncedSecond - second >= 0.5f)
                             {
                                 ConnectBluetoothTool._instance.SettingGameRule(gamerule.currentRuleType, second.ToString("0"));
-                                tempTimer = second;
+                                lastSyncedSecond = second;
                             }
                         }
                     }
@@ -181,7 +181,7 @@ public class StartBg_View : strange.extensions.mediation.impl.View
         readyGameBtn.SetActive(true);
         isDownStartGame = false;
         Aries_TweenTools._instance.Restart();
-        tempTimer = 0;
+        lastSyncedSecond = 0;
         if (startInItTweener != null)
         {
             Debug.LogWarning(startInItTweener.Count + ":::停止车手头像闪动动画");
@@ -455,8 +455,7 @@ public class StartBg_View : strange.extensions.mediation.impl.View
                 SC_Global.players[i].playerEnterOilNumber = times.ToString();
             }
         }
-        string carInPitStirng = "CarInPit" + (index + 1).ToString();
-        audioManager.Play(carInPitStirng);
+        audioManager.Play("CarInPit" + (index + 1).ToString());
 
     }
     // 显示当前车辆结束进入油箱
@@ -668,8 +667,7 @@ public class StartBg_View : strange.extensions.mediation.impl.View
         {
             if (selectPlayerList[i].transform.GetChild(1).gameObject.activeSelf)
             {
-                int tempi = i + 1;
-                selectPlayerID.Append(tempi);
+                selectPlayerID.Append(i + 1);
             }
         }
 

@@ -91,14 +91,14 @@ public class WaitPlayerBG_View : View
         yield return www;
         if (www.isDone && www.error == null)
         {
-            Texture2D tt = www.texture;
-            Sprite temp = Sprite.Create(tt, new Rect(0, 0, tt.width, tt.height), new Vector2(0.5f, 0.5f));
-            headimg.sprite = temp;
+            Texture2D texture = www.texture;
+            Sprite headSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+            headimg.sprite = headSprite;
             for (int i = 0; i < SC_Global.players.Count; i++)
             {
                 if (SC_Global.players[i].playerHandleID == index + 1)
                 {
-                    SC_Global.players[i].playerHeadIconSprite = temp;
+                    SC_Global.players[i].playerHeadIconSprite = headSprite;
                 }
             }
         }
