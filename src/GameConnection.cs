@@ -81,8 +81,7 @@ public class GameConnection : BaseConnection
         }
         else
         {
-            byte[] bytes = www.bytes;
-            iResponseStr = GetResievedString(bytes);
+            iResponseStr = GetResievedString(www.bytes);
         }
         www.Dispose();
 
@@ -186,9 +185,9 @@ public class GameConnection : BaseConnection
             if (iResponseStr != null)
             {
                 Debug.Log(requestId + " Receive Data :" + iResponseStr);
-                JsonData ppData = JsonMapper.ToObject(iResponseStr);
-                Debug.Log("int.Parse (joe[id] ===> :" + int.Parse(ppData["Cmd"].ToString()));
-                iPacketMessageHandlers[int.Parse(ppData["Cmd"].ToString())] = iResponseStr;
+                JsonData json = JsonMapper.ToObject(iResponseStr);
+                Debug.Log("int.Parse (joe[id] ===> :" + int.Parse(json["Cmd"].ToString()));
+                iPacketMessageHandlers[int.Parse(json["Cmd"].ToString())] = iResponseStr;
                 break;
             }
             yield return 0;
@@ -199,15 +198,14 @@ public class GameConnection : BaseConnection
         {
             Debug.Log("item ===> :" + key);
             CompleteFunction completeFunction = iPacketFunctionHandlers[key];
-            string texT = iPacketMessageHandlers[key];
+            string message = iPacketMessageHandlers[key];
             ErrorFunction errorFunction = iErrorFunctionHandlers[key];
             iPacketMessageHandlers.Remove(key);
             iPacketFunctionHandlers.Remove(key);
             iErrorFunctionHandlers.Remove(key);
 
             BaseServerPacket packet;
-            int result = -1;
-            result = iFactory.GetPacket(texT, out packet, key);
+            int result = iFactory.GetPacket(message, out packet, key);
             Debug.Log("GetPacket ===> " + result);
             if (result >= 0)
             {
@@ -225,10 +223,8 @@ public class GameConnection : BaseConnection
         iResponseStr = null;
         JsonData jdata = new JsonData();
 
-        string paramJson = a_paramstr;
-
-        Debug.Log("Send Data :" + paramJson);
-        iWebSocket.SendString(paramJson);
+        Debug.Log("Send Data :" + a_paramstr);
+        iWebSocket.SendString(a_paramstr);
 
         while (true)
         {
@@ -308,28 +304,28 @@ public class GameConnection : BaseConnection
                         continue;
                     }
 
-                    JsonData ppData = JsonMapper.ToObject(iResponseStr);
+                    JsonData json = JsonMapper.ToObject(iResponseStr);
 
 
                     // A request waiting for this Cmd keeps its own handlers.
-                    if (!iPacketFunctionHandlers.ContainsKey(int.Parse(ppData["Cmd"].ToString())))
+                    if (!iPacketFunctionHandlers.ContainsKey(int.Parse(json["Cmd"].ToString())))
                     {
-                        iPacketFunctionHandlers.Add(int.Parse(ppData["Cmd"].ToString()), completFunc);
-                        iErrorFunctionHandlers.Add(int.Parse(ppData["Cmd"].ToString()), errorFunc);
+                        iPacketFunctionHandlers.Add(int.Parse(json["Cmd"].ToString()), completFunc);
+                        iErrorFunctionHandlers.Add(int.Parse(json["Cmd"].ToString()), errorFunc);
                     }
 
-                    iPacketMessageHandlers[int.Parse(ppData["Cmd"].ToString())] = iResponseStr;
+                    iPacketMessageHandlers[int.Parse(json["Cmd"].ToString())] = iResponseStr;
                 }
                 foreach (int key in new List<int>(iPacketMessageHandlers.Keys))
                 {
                     CompleteFunction completeFunction = iPacketFunctionHandlers[key];
-                    string texT = iPacketMessageHandlers[key];
+                    string message = iPacketMessageHandlers[key];
                     ErrorFunction errorFunction = iErrorFunctionHandlers[key];
                     iPacketMessageHandlers.Remove(key);
                     iPacketFunctionHandlers.Remove(key);
                     iErrorFunctionHandlers.Remove(key);
 
-                    int result = iFactory.GetPacket(texT, out packet, key);
+                    int result = iFactory.GetPacket(message, out packet, key);
                     if (packet != null)
                     {
                         packet.DispatchEvent();

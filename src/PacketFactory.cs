@@ -112,9 +112,7 @@ public class PacketFactory : MonoBehaviour
             PacketCreateFunc packetCreateFunc;
             if (packetHandle.TryGetValue(opCode, out packetCreateFunc))
             {
-                object pack = packetCreateFunc(json.ToJson());
-
-                arrayObj.Add(pack);
+                arrayObj.Add(packetCreateFunc(json.ToJson()));
             }
         }
 

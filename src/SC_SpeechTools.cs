@@ -13,7 +13,7 @@ public class SC_SpeechTools : MonoBehaviour
     //播放音频的队列
     public Queue SpeechQueue = new Queue();
 
-    Tts _asr;
+    Tts _tts;
     AudioSource _audioSource;
 
     private bool _startPlaying;
@@ -40,9 +40,9 @@ public class SC_SpeechTools : MonoBehaviour
 
     void Start()
     {
-        _asr = new Tts(APIKey, SecretKey);
+        _tts = new Tts(APIKey, SecretKey);
 
-        StartCoroutine(_asr.GetAccessToken());
+        StartCoroutine(_tts.GetAccessToken());
 
         _audioSource = gameObject.AddComponent<AudioSource>();
     }
@@ -59,7 +59,7 @@ public class SC_SpeechTools : MonoBehaviour
         {
             string resSpeech = SpeechQueue.Dequeue().ToString();
             _synthesizing = true;
-            StartCoroutine(_asr.Synthesis(resSpeech, (s) =>
+            StartCoroutine(_tts.Synthesis(resSpeech, (s) =>
             {
                 _synthesizing = false;
                 if (s.Success)

@@ -29,7 +29,7 @@ public class SC_TimeUtil : MonoBehaviour
     /// <returns></returns>
     public string GetSecondString(int second)
     {
-        return string.Format("{0:D2}", (int)(second / 3600)) + ":" + string.Format("{0:D2}", (int)(second % 3600 / 60)) + ":" + string.Format("{0:D2}", (int)(second % 60));
+        return string.Format("{0:D2}", second / 3600) + ":" + string.Format("{0:D2}", second % 3600 / 60) + ":" + string.Format("{0:D2}", second % 60);
     }
 
 
@@ -39,16 +39,16 @@ public class SC_TimeUtil : MonoBehaviour
         {
             if (second % 3600 / 60 == 0)
             {
-                return string.Format("{0}", (int)(second % 60)) + "秒";
+                return string.Format("{0}", second % 60) + "秒";
             }
             else
             {
-                return string.Format("{0}", (int)(second % 3600 / 60)) + "分" + string.Format("{0}", (int)(second % 60)) + "秒";
+                return string.Format("{0}", second % 3600 / 60) + "分" + string.Format("{0}", second % 60) + "秒";
             }
         }
         else
         {
-            return string.Format("{0}", (int)(second / 3600)) + "小时" + string.Format("{0}", (int)(second % 3600 / 60)) + "分" + string.Format("{0}", (int)(second % 60)) + "秒";
+            return string.Format("{0}", second / 3600) + "小时" + string.Format("{0}", second % 3600 / 60) + "分" + string.Format("{0}", second % 60) + "秒";
         }
 
     }

@@ -84,7 +84,7 @@ public class SDKManager: strange.extensions.mediation.impl.View
             finally
             {
                 if (ac != null)
-                    ((IDisposable)ac).Dispose();
+                    ac.Dispose();
             }
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
