@@ -1,6 +1,6 @@
 /*
  * The host's part of a run: opens a scene and turns command lines into what Unity's input, buttons
- * and event triggers would do (../shared/DESIGN.md, "Launcher commands"). Tests drive scenes the
+ * and event triggers would do (README.md, "Commands"). Tests drive scenes the
  * same way:
  *   Launcher.Open(scene)        starts the server stand-in for race/shop, then builds the scene
  *   Launcher.Execute(line)      runs one command line; returns what it printed (also on stdout)

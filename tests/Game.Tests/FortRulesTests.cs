@@ -1,5 +1,5 @@
 /*
- * The fort rules worth their own case (issue 9): the price table, segment thresholds, damage and
+ * The fort rules worth their own case: the price table, segment thresholds, damage and
  * split thresholds, each checked through the scene.
  */
 using System.Linq;

@@ -1,5 +1,5 @@
 /*
- * The fort scene's jobs (issue 9, "Fort"), one test each, driven as the launcher's commands do.
+ * The fort scene's jobs, one test each, driven as the launcher's commands do.
  * FortTest holds what the fort tests share: a later launch, enemies spawned with given numbers,
  * bullet hits and slot paths.
  */

@@ -329,7 +329,7 @@ public class RaceTests : SceneTest
         Assert.Equal(900, m.GetBestRingList(new List<string> { "100", "1000", "1900", "2800" }));
     }
 
-    // Rule (MainPanel_Mediator, the first commit's only crossing filter): a repeated crossing and one under
+    // Rule (MainPanel_Mediator, the scripts' only crossing filter): a repeated crossing and one under
     // 100 ms after the car's last are ignored; the best lap and the time sent (55) come from the rest.
     [Fact]
     public void DuplicateAndTooFastCrossingsIgnored()
