@@ -8,7 +8,7 @@ public abstract class BaseServerPacket
 {
     public abstract int GetOpcode();
 
-    public static string InvokeMethod<T>(T a_params)
+    public static string ToJson<T>(T a_params)
     {
         JsonData jdata = new JsonData();
         return JsonMapper.ToJson(a_params);

@@ -65,7 +65,7 @@ public class GameConnection : BaseConnection
 
         NetworkSetting.UrlMethod urlMethod = NetworkSetting.URL_METHODS[requestId];
 
-        string paramJson = BaseServerPacket.InvokeMethod(a_params);
+        string paramJson = BaseServerPacket.ToJson(a_params);
 
         Debug.Log("Url:" + iBaseHttpUrl + urlMethod.url);
         Debug.Log("Send Data :" + paramJson);
@@ -174,7 +174,7 @@ public class GameConnection : BaseConnection
         TickController.isWait = true;
         iResponseStr = null;
 
-        string paramJson = BaseServerPacket.InvokeMethod(a_params);
+        string paramJson = BaseServerPacket.ToJson(a_params);
         Debug.Log("Send Data :" + paramJson);
         iWebSocket.SendString(paramJson);
 
@@ -252,7 +252,7 @@ public class GameConnection : BaseConnection
         
     public void SendbufferStr(BaseRequestPacket a_params)
     {
-      string paramJson = BaseServerPacket.InvokeMethod(a_params);
+      string paramJson = BaseServerPacket.ToJson(a_params);
       iWebSocket.SendString(paramJson);
     }
 

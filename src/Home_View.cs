@@ -598,7 +598,7 @@ public class Home_View : View
             }
            
 
-            SC_EVTB_Global.enemys2.Add(enemy);
+            SC_EVTB_Global.enemies.Add(enemy);
 
             if(SC_EVTB_Global.enemyState == SC_EVTB_Global.ENEMYSTATE.People)
             {

@@ -318,7 +318,7 @@ public class MainPanel_Mediator : Mediator {
         int ringTime = 0;
         int currentBestRingTime = 0;
         for (int i = 0; i < userModel.playerEachCirclelTime.Count; i++) {
-            currentBestRingTime = GetBestRingList(userModel.playerEachCirclelTime);
+            currentBestRingTime = GetBestRingTime(userModel.playerEachCirclelTime);
         }
         Debug.LogWarning("Unity:::得到最佳单圈成绩：：：" + currentBestRingTime);
         if (userModel.playerEachCirclelTime.Count == 2) {
@@ -395,7 +395,7 @@ public class MainPanel_Mediator : Mediator {
 
         if (mainPanel_View.IsNullPlayerRankInfo(rank)) {
             Debug.LogWarning("当前排行第：" + handIDToRank[handid] + "的车手要替换到第:" + rank + "的位置上");
-            mainPanel_View.HideNullPlayerRankInfo(handIDToRank[handid], mainPanel_View.IsNullPlayerHandIDInfo(rank));
+            mainPanel_View.HideNullPlayerRankInfo(handIDToRank[handid], mainPanel_View.GetPlayerHandIDInfo(rank));
         }
         int currentRank = handIDToRank[handid];
         int replaceHandid = 0;
@@ -428,7 +428,7 @@ public class MainPanel_Mediator : Mediator {
         }
     }
 
-    public int GetBestRingList(List<string> currentEachCircleTime) {
+    public int GetBestRingTime(List<string> currentEachCircleTime) {
 
         List<int> CircleTimeList = new List<int>();
         for (int i = 0; i < currentEachCircleTime.Count; i++) {

@@ -328,7 +328,7 @@ public class MainPanel_View : View
     /// </summary>
     /// <param name="index"></param>
     /// <returns></returns>
-    public string IsNullPlayerHandIDInfo(int index)
+    public string GetPlayerHandIDInfo(int index)
     {
         return playerList[index - 1].transform.GetChild(2).GetChild(1).GetComponent<Text>().text;
     }

@@ -44,7 +44,7 @@ public class RankingBG_Mediator : Mediator
                 SC_Global.players.Where(a => a.playerRank == i).ToList();
             for (int j = 0; j < currentCirclePlayer[0].playerEachCirclelTime.Count; j++)
             {
-                bestRingTime = GetBestRingList(currentCirclePlayer[0].playerEachCirclelTime);
+                bestRingTime = GetBestRingTime(currentCirclePlayer[0].playerEachCirclelTime);
             }
 
             rankingBg_View.OnShowPlayerRankingInfo(currentCirclePlayer[0].playerRank,
@@ -60,7 +60,7 @@ public class RankingBG_Mediator : Mediator
     /// </summary>
     /// <param name="currentEachCircleTime"></param>
     /// <returns></returns>
-    public int GetBestRingList(List<string> currentEachCircleTime)
+    public int GetBestRingTime(List<string> currentEachCircleTime)
     {
         List<int> ringTimes = new List<int>();
         for (int i = 0; i < currentEachCircleTime.Count; i++)

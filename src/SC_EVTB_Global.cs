@@ -543,5 +543,5 @@ public class SC_EVTB_Global
     /// The list lives as long as the app does. Entries stay in it until removed, even after their
     /// GameObjects are destroyed.
     /// </summary>
-    public static List<GameObject> enemys2 = new List<GameObject>();
+    public static List<GameObject> enemies = new List<GameObject>();
 }

@@ -163,7 +163,7 @@ public class rawTest : View
         copy1.transform.SetParent(gameObject.transform.parent);
         copy1.transform.localPosition = gameObject.transform.localPosition;
         copy1.transform.GetComponentInChildren<Text>().text = ((currentNum*0.8)).ToString("0");
-        SC_EVTB_Global.enemys2.Add(copy1);
+        SC_EVTB_Global.enemies.Add(copy1);
         int skin1 = UnityEngine.Random.Range(0, enemySkins.Length);
         copy1.transform.GetComponent<Image>().sprite = enemySkins[skin1];
         copy1.transform.GetChild(0).GetComponent<Image>().sprite = enemyBody[skin1];
@@ -172,7 +172,7 @@ public class rawTest : View
         copy2.transform.SetParent(gameObject.transform.parent);
         copy2.transform.localPosition = gameObject.transform.localPosition;
         copy2.transform.GetComponentInChildren<Text>().text = ((currentNum * 0.8)).ToString("0");
-        SC_EVTB_Global.enemys2.Add(copy2);
+        SC_EVTB_Global.enemies.Add(copy2);
         int skin2 = UnityEngine.Random.Range(0, enemySkins.Length);
         copy2.transform.GetComponent<Image>().sprite = enemySkins[skin2];
         copy2.transform.GetChild(0).GetComponent<Image>().sprite = enemyBody[skin2];
@@ -187,7 +187,7 @@ public class rawTest : View
             {
                 audioManager.Play("Boom");
             }
-            SC_EVTB_Global.enemys2.Clear();
+            SC_EVTB_Global.enemies.Clear();
             double keepCoin = 0;
             // Includes this enemy itself; Destroy is deferred, so childCount stays fixed while the
             // loop runs.

@@ -53,9 +53,9 @@ public abstract class FortTest : SceneTest
         var list = new List<GameObject>();
         while (list.Count < nums.Length)
         {
-            int seen = SC_EVTB_Global.enemys2.Count;
-            Assert.True(RunUntil(() => SC_EVTB_Global.enemys2.Count > seen, 5f));
-            foreach (GameObject e in SC_EVTB_Global.enemys2.Skip(seen).Take(nums.Length - list.Count).ToList())
+            int seen = SC_EVTB_Global.enemies.Count;
+            Assert.True(RunUntil(() => SC_EVTB_Global.enemies.Count > seen, 5f));
+            foreach (GameObject e in SC_EVTB_Global.enemies.Skip(seen).Take(nums.Length - list.Count).ToList())
             {
                 e.name = "E" + list.Count;
                 e.GetComponentInChildren<Text>().text = nums[list.Count].ToString();

@@ -314,19 +314,19 @@ public class RaceTests : SceneTest
         }
     }
 
-    // Rule: the ranking's best lap (RankingBG_Mediator.GetBestRingList) is the shortest gap between successive crossings, 0 under two.
+    // Rule: the ranking's best lap (RankingBG_Mediator.GetBestRingTime) is the shortest gap between successive crossings, 0 under two.
     [Fact]
     public void RankingBestLapIsShortestGap()
     {
         Open("race");
         RankingBG_Mediator m = Obj("RankingBG").GetComponent<RankingBG_Mediator>();
-        Assert.Equal(0, m.GetBestRingList(new List<string>()));
-        Assert.Equal(0, m.GetBestRingList(new List<string> { "1000" }));
-        Assert.Equal(2000, m.GetBestRingList(new List<string> { "1000", "3000" }));
-        Assert.Equal(1500, m.GetBestRingList(new List<string> { "1000", "4000", "5500", "9000" }));
-        Assert.Equal(1000, m.GetBestRingList(new List<string> { "0", "1000", "3000", "6000" }));
-        Assert.Equal(700, m.GetBestRingList(new List<string> { "0", "3000", "4000", "4700" }));
-        Assert.Equal(900, m.GetBestRingList(new List<string> { "100", "1000", "1900", "2800" }));
+        Assert.Equal(0, m.GetBestRingTime(new List<string>()));
+        Assert.Equal(0, m.GetBestRingTime(new List<string> { "1000" }));
+        Assert.Equal(2000, m.GetBestRingTime(new List<string> { "1000", "3000" }));
+        Assert.Equal(1500, m.GetBestRingTime(new List<string> { "1000", "4000", "5500", "9000" }));
+        Assert.Equal(1000, m.GetBestRingTime(new List<string> { "0", "1000", "3000", "6000" }));
+        Assert.Equal(700, m.GetBestRingTime(new List<string> { "0", "3000", "4000", "4700" }));
+        Assert.Equal(900, m.GetBestRingTime(new List<string> { "100", "1000", "1900", "2800" }));
     }
 
     // Rule (MainPanel_Mediator, the scripts' only crossing filter): a repeated crossing and one under

@@ -34,7 +34,7 @@ public abstract class SceneTest : IDisposable
         SC_EVTB_Global.FortBuyNumbers = 0;
         SC_EVTB_Global.isAds = false;
         SC_EVTB_Global.AdsNumbers = 0;
-        SC_EVTB_Global.enemys2.Clear();
+        SC_EVTB_Global.enemies.Clear();
         SC_Global.players.Clear();
         SC_Global.users.Clear();
         SC_Global.speedtext = 10;

@@ -162,7 +162,7 @@ public class ShopTests : SceneTest
         Assert.Equal(new[] { "_2,3,4,5,6" }, Sent(53));
     }
 
-    // Rule GetBestRingList, fed by crossings: shortest lap wherever it lies, only improvements sent, a track reset restarts it.
+    // Rule GetBestRingTime, fed by crossings: shortest lap wherever it lies, only improvements sent, a track reset restarts it.
     [Fact]
     public void BestLapIsShortestLapOfTheCrossings()
     {
