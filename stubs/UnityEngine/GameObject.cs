@@ -141,7 +141,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        // Self first, then the children depth-first; only active objects unless includeInactive.
         // The object's own component first, whatever its active state; then active children (or all).
         public T GetComponentInChildren<T>(bool includeInactive)
         {
