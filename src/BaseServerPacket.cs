@@ -10,7 +10,6 @@ public abstract class BaseServerPacket
 
     public static string ToJson<T>(T a_params)
     {
-        JsonData jdata = new JsonData();
         return JsonMapper.ToJson(a_params);
     }
 

@@ -61,7 +61,6 @@ public class GameConnection : BaseConnection
     /// <param name="errorFunc">错误的时候调用的函数</param>
     private IEnumerator GetRequestToHttpServer(int requestId, BaseRequestPacket a_params, CompleteFunction completFunc, ErrorFunction errorFunc)
     {
-        JsonData jdata = new JsonData();
 
         NetworkSetting.UrlMethod urlMethod = NetworkSetting.URL_METHODS[requestId];
 
@@ -221,7 +220,6 @@ public class GameConnection : BaseConnection
     private IEnumerator GetRequestToSocketServer(int requestId, string a_paramstr, CompleteFunction completFunc, ErrorFunction errorFunc)
     {
         iResponseStr = null;
-        JsonData jdata = new JsonData();
 
         Debug.Log("Send Data :" + a_paramstr);
         iWebSocket.SendString(a_paramstr);

@@ -150,8 +150,7 @@ public class WaitPlayerBG_Mediator : Mediator
     {
         string[] poss =  ((string)evt.data).Split(',');
         waitPlayerBG_View.OnChangePlayerPos(int.Parse(poss[1])-1, int.Parse(poss[0])-1);
-        PlayerInfo lastinfo = new PlayerInfo();
-        lastinfo = playerhandleInfos[int.Parse(poss[1]) - 1];
+        PlayerInfo lastinfo = playerhandleInfos[int.Parse(poss[1]) - 1];
         if (playerhandleInfos.ContainsKey(int.Parse(poss[0]) - 1))
         {
             playerhandleInfos[int.Parse(poss[1]) - 1] = playerhandleInfos[int.Parse(poss[0]) - 1];
